@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class SpecialObject : MonoBehaviour 
+{
+    public enum Type
+    {
+        Tree,
+        Animal
+    }
+
+    public Type type;
+}
