@@ -156,7 +156,7 @@ public class Eraser : MonoBehaviour
             cell.RailPair.Mask = mask;
     }
 
-    public int ClearCell(Cell cell, bool grabMoney, bool showBulldoser, System.Action callback, bool byUser)
+    public int ClearCell(Cell cell, bool grabMoney, bool showBulldoser, System.Action callback = null, bool byUser = true)
     {
         int money = 0;
         money += EraseDeletables(cell, false, false, null, byUser);
@@ -165,7 +165,7 @@ public class Eraser : MonoBehaviour
         return money;
     }
 
-    public int EraseObject(GameObject go, bool grabMoney, bool showBulldoser, System.Action callback, bool byUser)
+    public int EraseObject(GameObject go, bool grabMoney = false, bool showBulldoser = false, System.Action callback = null, bool byUser = false)
     {
         int money = 0;
 

@@ -65,7 +65,7 @@ public class MenuUI : MonoBehaviour {
 		});
 	}
 
-	public void FadeIn(Action callback) {
+	public void FadeIn(Action callback = null) {
 		canSwitchMode = false;
 		Tweener.Start(1.0f, (t, info) => {
 			fader.color = new Color(0.0f, 0.0f, 0.0f, 1.0f - t);

@@ -90,7 +90,7 @@ public class TrainFactory
         return _descriptors[index];
     }
 
-    public static void SetCustomDescriptors(Descriptor[] descriptors)
+    public static void SetCustomDescriptors(params Descriptor[] descriptors)
     {
         _descriptors = descriptors;
 

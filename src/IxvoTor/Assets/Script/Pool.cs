@@ -42,6 +42,17 @@ public class Pool : MonoBehaviour
         return obj;
     }
 
+    public static T Create<T> (T prefab) where T : UnityEngine.Object
+    {
+        GameObject go = prefab as GameObject;
+        if(go) return Create(go, go.transform.position, go.transform.rotation) as T;
+        LinkedList<UnityEngine.Object> pool = GetPool(prefab);
+        if(pool.Count > 0) { T obj = pool.First.Value as T; pool.RemoveFirst(); return obj; }
+        T clone = Instantiate(prefab) as T;
+        _instance._prefabsMap[clone] = prefab;
+        return clone;
+    }
+
     public static void Recycle (UnityEngine.Object obj)
     {
         if(obj)
