@@ -4,6 +4,7 @@ using System.Linq;
 using System.IO;
 using System.Collections.Generic;
 using System;
+using System.Reflection;
 
 public class Settings {
 
@@ -296,7 +297,6 @@ public static class Storage {
 			}
 			if (args.Contains("--lowres")) {
 				Settings.SetResolution(1024, 768, false);
-				return;
 			}
 		}
 		
@@ -444,7 +444,7 @@ public static class Storage {
 
 public class Utils {
 	
-	public static void ChangeColor(GameObject gameObject, Color color, bool recursive) {
+	public static void ChangeColor(GameObject gameObject, Color color, bool recursive = true) {
 		if (gameObject.renderer != null && gameObject.GetComponent<ParticleSystem>() == null)
 			gameObject.renderer.material.color = color;
 		
@@ -612,5 +612,274 @@ public class BaikonurLevel : MonoBehaviour {
 				rocket.animation.Play("stage" + _recievedCount);
 			}
 		}
+	}
+}
+
+
+// The level: sets it going with its LevelSettings, runs its clock, taxes, trains and rails, and ends it.
+public class Game : MonoBehaviour {
+
+	[Serializable]
+	public class GameConfig {
+		public float cellSize = 2.5f;
+		public float railsSurfaceHeight = 0f;
+		public int worldWidth = 32;
+		public int worldHeight = 20;
+		public float startYear = 1830f;
+		public float yearLength = 60f; // level seconds a year
+		public float levelLength = 600f;
+		public float startMoney = 20000f;
+		public float railCost = 200f;
+		public float railRefund = 100f;
+		public float railTax = 20f; // a year, for every rail piece
+		public float penaltyDepot = 0.004f; // part of the reward lost a level second while waiting
+		public float penaltyMoving = 0.002f; // ... while on the way
+		public float trainInterval = 20f; // level seconds between scheduled trains
+		public float advancedTrainPrice = 3000f;
+		public bool startOnPause = false;
+	}
+
+	public const string MenuLevel = "menu";
+
+	public GameConfig config = new GameConfig();
+
+	public Departator.TrainRecieved TrainRecieved;
+	public Departator.TrainAction TrainDeparted;
+	public Departator.TrainAction TrainCrashed;
+	public Eraser.ObjectsDestroyed ObjectsDestroyed;
+	public Action TrainSheduled;
+	public Action RailPainted;
+	public Action RailsSwitched;
+	public Action RailRemoved;
+	public Action TrainArrivedWrongCity;
+	public Action TrainStopeed;
+	public Action YearEnded;
+
+	private bool _paused;
+	private float _speedMultiplier = 1f;
+	private InteractionMode _interactionMode;
+	private bool _ended;
+
+	public GameConfig Config { get { return config; } }
+	public World World { get; private set; }
+	public Eraser Eraser { get; private set; }
+	public RailPainter Painter { get; private set; }
+	public CityManager CityManager { get; set; }
+	public DelayedCityObjectSheduler DelayedObjectSheduler { get; set; }
+	public CameraLimiter CameraLimiter { get; private set; }
+	public Money Money { get; private set; }
+
+	public List<Departator> Departators { get; private set; }
+	public List<Train> Trains { get; private set; }
+	public List<Rail> Rails { get; private set; }
+	public List<DefeatLimiter> DefeatLimiters { get; private set; }
+	public List<LevelBonus> LevelBonuses { get; private set; }
+	public Dictionary<Depot.DepotColor, Dictionary<Depot.DepotColor, float>> TrainCostCorrection { get; private set; }
+
+	public float Year { get; set; }
+	public float LevelTime { get; private set; }
+	public float TimeDelta { get; private set; }
+	public bool WasPaused { get; set; }
+	public bool FreePlay { get; private set; }
+	public bool PreventVictory { get; set; }
+	public bool PauseTrainScheduling { get; set; }
+	public bool GridMeshIsDirty { get; set; }
+	public float LastActivityTime { get; set; }
+	public int TrainIndex { get; set; }
+	public int DeliveredTrains { get; set; }
+	public int LastReceivedTrainIndex { get; set; }
+	public int MaxSimultaneousTrains { get; private set; }
+	public float Time2x { get; private set; }
+	public float Time4x { get; private set; }
+	public float TrainSpawnProgress { get; private set; }
+	public float Earned { get; private set; }
+	public int PaintedRails { get; set; }
+
+	public float AdvancedTrainPrice {
+		get { return config.advancedTrainPrice; }
+	}
+
+	public float Tax {
+		get { return config.railTax * Rails.Count; }
+	}
+
+	public bool Paused {
+		get { return _paused; }
+		set {
+			_paused = value;
+			if (UIRoot.instance != null)
+				UIRoot.instance.toolbar.UpdateSpeedSlider();
+		}
+	}
+
+	public float SpeedMultiplier {
+		get { return _speedMultiplier; }
+		set {
+			_speedMultiplier = value;
+			if (UIRoot.instance != null)
+				UIRoot.instance.toolbar.UpdateSpeedSlider();
+		}
+	}
+
+	public InteractionMode InteractionMode {
+		get { return _interactionMode; }
+		set {
+			if (_interactionMode == InteractionMode.RailPainting && value != InteractionMode.RailPainting)
+				Painter.CancelPath();
+			_interactionMode = value;
+			LastActivityTime = LevelTime;
+			GridMeshIsDirty = true;
+			if (UIRoot.instance != null)
+				UIRoot.instance.toolbar.UpdateSwitchMode();
+		}
+	}
+
+	void Awake() {
+		The.Game = this;
+		Departators = new List<Departator>();
+		Trains = new List<Train>();
+		Rails = new List<Rail>();
+		DefeatLimiters = new List<DefeatLimiter>();
+		LevelBonuses = new List<LevelBonus>();
+		TrainCostCorrection = new Dictionary<Depot.DepotColor, Dictionary<Depot.DepotColor, float>>();
+
+		CameraLimiter = FindObjectOfType<CameraLimiter>();
+		World = new World(config, CameraLimiter);
+		Money = new Money(config.startMoney);
+		Eraser = gameObject.AddComponent<Eraser>();
+		gameObject.AddComponent<HotKeys>();
+		Painter = new RailPainter();
+		Year = config.startYear;
+		LastReceivedTrainIndex = -1;
+		GridMeshIsDirty = true;
+
+		TrainFactory.SetDefaultDescriptors();
+		VagonFactory.SetDefaultDescriptors();
+		var settings = new LevelSettings();
+		MethodInfo level = typeof(LevelSettings).GetMethod(Application.loadedLevelName);
+		if (level != null)
+			level.Invoke(settings, null);
+	}
+
+	void Start() {
+		TooltipPrototype.Init((Instantiate(UIRoot.instance.tooltipPrefab.gameObject) as GameObject).GetComponent<TooltipPrototype>(), UIRoot.instance.tooltipsLayer);
+		Paused = config.startOnPause;
+		UIRoot.instance.toolbar.Hide(true);
+		UIRoot.instance.toolbar.UpdateSwitchMode();
+		ShowDialog(UIRoot.instance.objectivesDialogPrefab.gameObject);
+	}
+
+	void Update() {
+		TimeDelta = Paused ? 0f : Time.deltaTime * SpeedMultiplier;
+		LevelTime += TimeDelta;
+		if (SpeedMultiplier == 2f)
+			Time2x += TimeDelta;
+		else if (SpeedMultiplier == 4f)
+			Time4x += TimeDelta;
+
+		if (!The.ZenMode && TimeDelta > 0f) {
+			int year = Mathf.FloorToInt(Year);
+			Year = config.startYear + LevelTime / config.yearLength;
+			if (Mathf.FloorToInt(Year) > year)
+				EndYear();
+			if (!PauseTrainScheduling && Departators.Count > 1) {
+				TrainSpawnProgress += TimeDelta / config.trainInterval;
+				if (TrainSpawnProgress >= 1f) {
+					TrainSpawnProgress = 0f;
+					SheduleTrain(false);
+				}
+			}
+			UIRoot.instance.toolbar.UpdateTaxValue(Tax);
+		}
+
+		var usedCells = new HashSet<Cell>();
+		Trains.ForEach(train => usedCells.UnionWith(train.AffectedCells));
+		foreach (Rail rail in Rails)
+			rail.Cell.RailPair.Used = usedCells.Contains(rail.Cell);
+		MaxSimultaneousTrains = Mathf.Max(MaxSimultaneousTrains, Trains.Count);
+
+		if (GridMeshIsDirty) {
+			GridMeshIsDirty = false;
+			Painter.RebuildAvailableCellsList();
+		}
+
+		if (!The.ZenMode && !FreePlay && !PreventVictory && LevelTime >= config.levelLength)
+			EndWithVictory(true);
+	}
+
+	private void EndYear() {
+		if (YearEnded != null)
+			YearEnded();
+		Money.Change(-Tax, CameraLimiter != null ? CameraLimiter.transform.position : Vector3.zero);
+		UIRoot.instance.toolbar.StartTaxAnimation();
+	}
+
+	// A train at the departator that has sent the fewest, to the one that has been sent the fewest;
+	// an advanced one is paid for.
+	public void SheduleTrain(bool advanced) {
+		List<Departator> sources = Departators.FindAll(d => !d.TrainWaiting);
+		if (sources.Count == 0)
+			sources = Departators.FindAll(d => d.QueuedDestination == null);
+		if (sources.Count == 0 || Departators.Count < 2)
+			return;
+		int fewest = sources.Min(d => d.TrainsDeparted);
+		sources = sources.FindAll(d => d.TrainsDeparted == fewest);
+		Departator source = sources[UnityEngine.Random.Range(0, sources.Count)];
+		if (advanced && !The.ZenMode)
+			Money.Change(-AdvancedTrainPrice, source.transform.position);
+		source.ScheduleTrain(advanced, GetBestTargetDepot(source));
+		if (TrainSheduled != null)
+			TrainSheduled();
+	}
+
+	public Departator GetBestTargetDepot(Departator departator) {
+		List<Departator> targets = Departators.FindAll(d => d != departator);
+		if (targets.Count == 0)
+			return null;
+		int fewest = targets.Min(d => d.TrainsTargeted);
+		targets = targets.FindAll(d => d.TrainsTargeted == fewest);
+		return targets[UnityEngine.Random.Range(0, targets.Count)];
+	}
+
+	public void Income(float amount) {
+		Earned += amount;
+	}
+
+	// Victory unless (when asked) a defeat limiter forbids it; either dialog comes once.
+	public void EndWithVictory(bool checkLimiters) {
+		if (_ended)
+			return;
+		DefeatLimiter limiter = checkLimiters ? DefeatLimiters.Find(l => !l.AllowWin) : null;
+		if (limiter != null) {
+			EndWithDefeat(limiter);
+			return;
+		}
+		_ended = true;
+		ShowDialog(UIRoot.instance.victoryDialogPrefab.gameObject);
+	}
+
+	public void EndWithDefeat(DefeatLimiter limiter) {
+		if (_ended)
+			return;
+		_ended = true;
+		ShowDialog(UIRoot.instance.defeatDialogPrefab.gameObject).GetComponent<DefeatDialog>().reasonPhrase = limiter.DefeatMessage;
+	}
+
+	public void ContinueFreeplay() {
+		FreePlay = true;
+	}
+
+	public void ToMap() {
+		Application.LoadLevel(MenuLevel);
+	}
+
+	public void Restart() {
+		Application.LoadLevel(Application.loadedLevelName);
+	}
+
+	private GameObject ShowDialog(GameObject prefab) {
+		var dialog = Instantiate(prefab) as GameObject;
+		dialog.transform.SetParent(UIRoot.instance.dialogsLayer, false);
+		return dialog;
 	}
 }
