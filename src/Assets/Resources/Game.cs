@@ -202,7 +202,7 @@ public static class Storage {
 	
 	private static List <List <LevelData>> _levels;
 	
-	private static readonly List <List <LevelData>> DefaultLevels = new List <List <LevelData>> {
+	private static List <List <LevelData>> DefaultLevels { get { return new List <List <LevelData>> {
 		new List <LevelData> {
 			new LevelData(0, 1, -1, -1, true),
 			new LevelData(0, 2, -1, -1, false),
@@ -238,7 +238,7 @@ public static class Storage {
 			new LevelData(3, 5),
 			new LevelData(sandbox : true)	 // sandbox mode
 		}
-	};
+	}; } } // fresh each time: playing must not change the defaults that a reset goes back to
 	
 	private static readonly List <List <LevelData>> DemoLevels = new List <List <LevelData>> {
 		new List <LevelData> {
@@ -746,9 +746,10 @@ public class Game : MonoBehaviour {
 		CameraLimiter = FindObjectOfType<CameraLimiter>();
 		World = new World(config, CameraLimiter);
 		Money = new Money(config.startMoney);
-		Eraser = gameObject.AddComponent<Eraser>();
-		gameObject.AddComponent<HotKeys>();
 		Painter = new RailPainter();
+		// After the painter's UI, which hides the price labels each frame before the eraser shows its own.
+		Eraser = new GameObject("Eraser").AddComponent<Eraser>();
+		gameObject.AddComponent<HotKeys>();
 		Year = config.startYear;
 		LastReceivedTrainIndex = -1;
 		GridMeshIsDirty = true;
