@@ -242,7 +242,8 @@ public class Session
 			|| !new Plane(Vector3.up, Vector3.zero).Raycast(ray, out distance) || The.Game.World.GetCellAtPoint(ray.GetPoint(distance)) == null)
 			return go.name;
 		Cell cell = The.Game.World.GetCellAtPoint(ray.GetPoint(distance));
-		return go.name + "@" + cell.X + "," + cell.Y;
+		Image image = go.GetComponent<Image>();
+		return go.name + "@" + cell.X + "," + cell.Y + (image != null && image.sprite != null ? " [" + image.sprite.name + "]" : "");
 	}
 
 	private static bool Under(Transform transform, Transform parent)
