@@ -91,7 +91,7 @@ public class Session
 		}
 		catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException)
 		{
-			_out.WriteLine("? " + line.Trim() + "\n" + Help);
+			_out.WriteLine("? " + line.Trim() + (e is ArgumentException ? ": " + e.Message : "") + "\n" + Help);
 		}
 		_out.Flush();
 		return true;
@@ -133,7 +133,7 @@ public class Session
 	// The mouse onto the centre of cell (x, y).
 	public void At(int x, int y)
 	{
-		Cell cell = The.Game.World.GetCell(x, y);
+		Cell cell = The.Game != null && The.Game.World != null ? The.Game.World.GetCell(x, y) : null;
 		if (cell == null)
 			throw new ArgumentException("no cell " + x + " " + y);
 		Mouse(Camera.main.WorldToScreenPoint(cell.Bounds.center));
