@@ -270,6 +270,13 @@ public class Session
 				+ (go.GetComponent<Toggle>() != null && go.GetComponent<Toggle>().isOn ? " (on)" : "")
 				+ (go.GetComponent<Slider>() != null ? " = " + go.GetComponent<Slider>().value.ToString("0.##", CultureInfo.InvariantCulture) : ""));
 		text.AppendLine("buttons: " + string.Join(", ", buttons.Distinct().ToArray()));
+		if (UIRoot.instance != null)
+		{
+			// Pictures over the map that are not buttons: countdowns, the semaphore.
+			var signs = Host.Objects.Where(go => go.activeInHierarchy && go.GetComponent<Image>() != null && go.GetComponent<Selectable>() == null
+				&& go.name != "Background" && Under(go.transform, UIRoot.instance.iconsLayer)).Select(Named);
+			text.AppendLine("signs: " + string.Join(", ", signs.ToArray()));
+		}
 		if (The.Game != null && The.Game.World != null && Application.loadedLevelName != Scenes.Menu)
 			text.Append(MapView.Draw(The.Game));
 		else
