@@ -360,6 +360,7 @@ public class RailPainter
     
     public void FinishPath()
     {
+        UpdateVisualData(); // the price with the cell just reached, when released in the frame it is reached
         if (_path.Count == 1)
         {
             PopPath();
