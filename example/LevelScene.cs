@@ -210,13 +210,12 @@ static partial class LevelScene
 		}
 		Rails(2, 11, Dir.E | Dir.W);
 		Rails(3, 11, Dir.E | Dir.W);
-		Tree(false, 6, 11);
-		Tree(false, 7, 11);
+		var inTheWay = new List<GameObject> { Tree(false, 6, 11).gameObject, Tree(false, 7, 11).gameObject };
 		Tree(false, 8, 10);
 		GameObject cow = Thing("Cow", 20, 10, new Vector3(1f, 1f, 1f));
 		cow.AddComponent<SpecialObject>().type = SpecialObject.Type.Animal;
 		cow.AddComponent<Deletable>().penalty = 300;
-		Placed(Building("House", 1500, 0).gameObject, 17, 11);
+		inTheWay.Add(Placed(Building("House", 1500, 0).gameObject, 17, 11));
 		Thing("Rock", 12, 11, new Vector3(2f, 2f, 2f)).AddComponent<Undeletable>();
 		var factory = Thing("Factory", 2, 13, new Vector3(2f, 2f, 2f));
 		factory.AddComponent<CityObject>();
@@ -251,6 +250,13 @@ static partial class LevelScene
 			bridge.AddComponent<Bridge>();
 			bridge.AddComponent<DelayedObject>().groupId = 1;
 			Kit.Child("BridgeRails", bridge.transform).AddComponent<PremadeRails>().Mask = Dir.N | Dir.S;
+			// The road map between the first two depots: what stands on the way chosen is cleared at the start.
+			Waypoint west = Waypoint(1, 11, GameObject.Find("Depot" + (Depot.DepotColor)ColourInitials.IndexOf(colours[0])));
+			Waypoint east = Waypoint(24, 11, GameObject.Find("Depot" + (Depot.DepotColor)ColourInitials.IndexOf(colours[1])));
+			Waypoint middle = Waypoint(12, 9, null);
+			Kit.Root("SandboxLevel").AddComponent<SandboxLevel>().links = new List<SandboxLevel.WaypointLink> {
+				new SandboxLevel.WaypointLink { a = west, b = middle, relatedObjects = inTheWay.GetRange(0, 2) },
+				new SandboxLevel.WaypointLink { a = middle, b = east, relatedObjects = inTheWay.GetRange(2, 1) } };
 		}
 		else if (index % 6 == 3)
 		{
@@ -264,6 +270,14 @@ static partial class LevelScene
 			delayed.showWithGroup = false;
 			delayed.delay = 45f;
 		}
+	}
+
+	static Waypoint Waypoint(int x, int y, GameObject depot)
+	{
+		var waypoint = Kit.Root("Waypoint").AddComponent<Waypoint>();
+		waypoint.transform.position = CellCenter(x, y);
+		waypoint.depot = depot != null ? depot.GetComponent<Depot>() : null;
+		return waypoint;
 	}
 
 	static GameObject Placed(GameObject prefab, int x, int y)
