@@ -118,7 +118,7 @@ static partial class LevelScene
 			var train = Vehicle<Train>("Train" + i);
 			train.maxSpeed = 2f + 0.25f * i;
 			train.acceleration = 0.5f;
-			train.breakes = 0.8f;
+			train.breakes = 2.5f;
 			train.departureSound = Kit.Clip("Departure");
 			train.breakesSound = Kit.Clip("Breakes");
 			var smoke = Kit.Child("Smoke", train.transform);

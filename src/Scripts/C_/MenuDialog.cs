@@ -50,6 +50,11 @@ public class MenuDialog : MonoBehaviour
 		});
 	}
 
+	void OnDestroy()
+	{
+		Visible = false; // a restart or quit from the dialog ends the scene while it shows
+	}
+
 	public static void Hide()
 	{
 		if (instance) 

@@ -172,9 +172,10 @@ public class Cell
 		}
 	}
 
+	// 0 for no cell (a way off the map).
 	public int DirectionToCell(Cell cell)
 	{
-		return Dir.FromDelta(cell.X - X, cell.Y - Y);
+		return cell == null ? 0 : Dir.FromDelta(cell.X - X, cell.Y - Y);
 	}
 
 	// The way through this cell's rails that leaves towards the given neighbour, null when there is none.
@@ -185,9 +186,14 @@ public class Cell
 		return rail == null ? null : new Path(this, rail, dir);
 	}
 
-	// A crash: the cell's rails are gone (the depot's own track comes back) and a crater is left.
+	// A crash: the cell's rails are gone (the depot's own track comes back) and a crater is left; off the building
+	// area, where the player can't lay them again, the level's rails stay.
 	public void BreakRails(bool leaveCrater)
 	{
+		if (OutOfBuildArea)
+		{
+			return;
+		}
 		RailPair.Mask = 0;
 		if (leaveCrater && ResourceRefs.instance != null)
 		{
