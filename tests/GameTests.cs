@@ -1,3 +1,4 @@
+using static Run;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,21 +14,10 @@ public class GameTests
 		return UnityEngine.Object.FindObjectsOfType<Departator>().First(d => d.GetComponent<Depot>().color == color);
 	}
 
-	static Cell CellOf(Component c)
-	{
-		return The.Game.World.GetCellAtPoint(c.transform.position);
-	}
-
 	// The icon named (a depot's CityButton by default) nearest the thing's cell, clicked.
 	static void ClickAt(Session session, Component near, string name = "CityButton")
 	{
 		session.Do("at " + CellOf(near).X + " " + CellOf(near).Y, "click " + name);
-	}
-
-	static string Text(string name)
-	{
-		GameObject go = GameObject.Find(name) ?? GameObject.Find(name + "(Clone)");
-		return go != null && go.activeInHierarchy ? go.GetComponent<Text>().text : null;
 	}
 
 	static bool Shown(string name)

@@ -1,3 +1,4 @@
+using static Run;
 using System;
 using System.Linq;
 using UnityEngine;
@@ -9,17 +10,6 @@ using Xunit;
 public class ObjectivesTests
 {
 	// An active text on screen, or null.
-	static string Text(string name)
-	{
-		GameObject go = GameObject.Find(name);
-		return go != null ? go.GetComponent<Text>().text : null;
-	}
-
-	static string Sprite(string name)
-	{
-		return GameObject.Find(name).GetComponent<Image>().sprite.name;
-	}
-
 	static LevelBonus Bonus(LevelBonus.Kind kind)
 	{
 		return The.Game.LevelBonuses.First(b => b.kind == kind);
@@ -50,11 +40,6 @@ public class ObjectivesTests
 	static Departator DepotAt(int x, int y)
 	{
 		return Run.Cell(x, y).Depot.GetComponent<Departator>();
-	}
-
-	static Cell CellOf(Component component)
-	{
-		return The.Game.World.GetCellAtPoint(component.transform.position);
 	}
 
 	// A click on the depot's icon: its waiting train leaves.
@@ -108,13 +93,6 @@ public class ObjectivesTests
 	{
 		session.Do("click Finish");
 		Assert.True(Run.Until(() => Application.loadedLevelName == "menu", 100));
-	}
-
-	// The player clears the progress in the menu's options, so that the book is as a new player's.
-	static void ClearProgress()
-	{
-		Session menu = Run.Scene("menu");
-		menu.Do("step 100", "click Options", "click DeleteProgress", "click DeleteConfirm", "click Close");
 	}
 
 	[Fact]

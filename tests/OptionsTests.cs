@@ -1,3 +1,4 @@
+using static Run;
 using System;
 using System.IO;
 using System.Linq;
@@ -22,17 +23,6 @@ public class OptionsTests : IDisposable
 		Settings.SetResolution(1920, 1080, true);
 		Settings.QualityLevel = 3;
 		Settings.Language = Locale.Locales.English;
-	}
-
-	static string Text(string name)
-	{
-		GameObject go = GameObject.Find(name);
-		return go != null ? go.GetComponent<Text>().text : null;
-	}
-
-	static string Sprite(string name)
-	{
-		return GameObject.Find(name).GetComponent<Image>().sprite.name;
 	}
 
 	static string[] Sprites(string name)

@@ -1,3 +1,4 @@
+using static Run;
 using System;
 using System.IO;
 using System.Linq;
@@ -9,21 +10,9 @@ using Xunit;
 // paused, and the Steam stats.
 public class StorageTests
 {
-	static string Text(string name)
-	{
-		GameObject go = GameObject.Find(name);
-		return go != null ? go.GetComponent<Text>().text : null;
-	}
-
 	static string Book(Session session)
 	{
 		return session.Show().Split('\n').First(l => l.StartsWith("book"));
-	}
-
-	// The player clears the progress in the menu's options: the book as a new player's.
-	static void ClearProgress()
-	{
-		Run.Scene("menu").Do("step 100", "click Options", "click DeleteProgress", "click DeleteConfirm", "click Close");
 	}
 
 	// Plays the level to its victory. To end quickly, the level is made short (60 s, before waiting trains start

@@ -78,6 +78,29 @@ public static class Run
 		return The.Game.World.GetCell(x, y);
 	}
 
+	public static Cell CellOf(Component component)
+	{
+		return The.Game.World.GetCellAtPoint(component.transform.position);
+	}
+
+	// The text of the active object of that name (or its clone), null when there is none.
+	public static string Text(string name)
+	{
+		GameObject go = GameObject.Find(name) ?? GameObject.Find(name + "(Clone)");
+		return go != null ? go.GetComponent<UnityEngine.UI.Text>().text : null;
+	}
+
+	public static string Sprite(string name)
+	{
+		return GameObject.Find(name).GetComponent<UnityEngine.UI.Image>().sprite.name;
+	}
+
+	// The player clears the progress in the menu's options: the book as a new player's.
+	public static void ClearProgress()
+	{
+		Scene("menu").Do("step 100", "click Options", "click DeleteProgress", "click DeleteConfirm", "click Close");
+	}
+
 	// Play in a process of its own with the given prefs file and arguments; what it printed.
 	public static string Play(string prefs, string arguments, params string[] commands)
 	{
