@@ -790,7 +790,6 @@ public class Game : MonoBehaviour {
 					SheduleTrain(false);
 				}
 			}
-			UIRoot.instance.toolbar.UpdateTaxValue(Tax);
 		}
 
 		var usedCells = new HashSet<Cell>();
@@ -799,9 +798,11 @@ public class Game : MonoBehaviour {
 			rail.Cell.RailPair.Used = usedCells.Contains(rail.Cell);
 		MaxSimultaneousTrains = Mathf.Max(MaxSimultaneousTrains, Trains.Count);
 
-		if (GridMeshIsDirty) {
+		if (GridMeshIsDirty) { // the rails changed, and with them the tax
 			GridMeshIsDirty = false;
 			Painter.RebuildAvailableCellsList();
+			if (!The.ZenMode)
+				UIRoot.instance.toolbar.UpdateTaxValue(Tax);
 		}
 
 		if (!The.ZenMode && !FreePlay && !PreventVictory && LevelTime >= config.levelLength)

@@ -30,7 +30,7 @@ public class Depot : MonoBehaviour
 		Cell track = The.Game.World.GetCellAtPoint(GetComponent<CellAligned>().GetCellsAreaBounds().center);
 		track.Depot = this;
 		track.RailPair.AutoRecreateMask = facade | Dir.GetOpposite(facade);
-		track.RailPair.Mask = track.RailPair.Mask;
+		track.RailPair.Mask = track.RailPair.Mask; // the depot's track joins what lies there
 		StartPath = track.GetPath(track.GetSibling(facade));
 	}
 }
