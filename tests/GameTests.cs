@@ -242,7 +242,7 @@ public class GameTests
 	[Fact]
 	public void TheLevelEndsAtItsLengthWithVictoryAndItsThreeWaysOn()
 	{
-		Storage.ResetPropgress(); // progress deleted (as the options allow): level 1-3 closed
+		ClearProgress(); // level 1-3 closed
 		Session session = Run.Level("level_1_2");
 		ToTheEnd(session);
 		Assert.True(The.Game.LevelTime >= The.Game.Config.levelLength);
