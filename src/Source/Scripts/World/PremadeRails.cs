@@ -27,7 +27,6 @@ public class PremadeRails : MonoBehaviour
 			if (rail != null && !existing.Contains(rail) && !rail.Arrow)
 			{
 				rail.Built = false;
-				rail.BuildTime = BuildDelay;
 				_laying.Add(rail);
 			}
 		}

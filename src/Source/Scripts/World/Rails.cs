@@ -88,7 +88,6 @@ public class Rail : Trajectory
 	public Cell Cell { get; private set; }
 	public int Mask { get; private set; }
 	public bool Built { get; set; }
-	public float BuildTime { get; set; }
 
 	public VisualMode Mode
 	{
@@ -118,13 +117,13 @@ public class Rail : Trajectory
 		}
 	}
 
+	// buildTime, as RailPainter passes it, is not kept: PremadeRails lays the pieces at its BuildDelay.
 	public Rail(Cell cell, int mask, bool built, float buildTime, VisualMode mode)
 		: base(EndPoint(cell, LowestBit(mask)), cell.Bounds.center, EndPoint(cell, HighestBit(mask)))
 	{
 		Cell = cell;
 		Mask = mask;
 		Built = built;
-		BuildTime = buildTime;
 		Mode = mode;
 	}
 
