@@ -146,11 +146,12 @@ public class OptionsTests : IDisposable
 		AllLocalized(Locale.Locales.English);
 		Assert.Equal(Locale.translation[Locale.Locales.English]["TooltipMenuButton"], Tooltip(session, "Options"));
 
-		// In a level: the game's menu, the toolbar's tooltips, the months.
+		// In a level: the game's menu, the toolbar's tooltips, the months, the bill.
 		session = LevelOptions();
 		session.Do("click LanguageNext", "click Close", "key Escape", "step 30");
 		AllLocalized(Locale.Locales.Russian);
 		Assert.StartsWith("янв ", Text("Date"));
+		Assert.Equal(string.Format(Locale.translation[Locale.Locales.Russian]["Bill"], Money.Prepare(-(int)The.Game.Tax, true)), Text("Bill"));
 		session.Do("click MenuContinue", "step 30");
 		Assert.Equal(Locale.translation[Locale.Locales.Russian]["TooltipBuildButton"] + " [W]", Tooltip(session, "BuildButton"));
 		Assert.Empty(Host.Errors);

@@ -798,12 +798,12 @@ public class Game : MonoBehaviour {
 			rail.Cell.RailPair.Used = usedCells.Contains(rail.Cell);
 		MaxSimultaneousTrains = Mathf.Max(MaxSimultaneousTrains, Trains.Count);
 
-		if (GridMeshIsDirty) { // the rails changed, and with them the tax
+		if (GridMeshIsDirty) {
 			GridMeshIsDirty = false;
 			Painter.RebuildAvailableCellsList();
-			if (!The.ZenMode)
-				UIRoot.instance.toolbar.UpdateTaxValue(Tax);
 		}
+		if (!The.ZenMode)
+			UIRoot.instance.toolbar.UpdateTaxValue(Tax);
 
 		if (!The.ZenMode && !FreePlay && !PreventVictory && LevelTime >= config.levelLength)
 			EndWithVictory(true);
