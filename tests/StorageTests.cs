@@ -78,11 +78,12 @@ public class StorageTests
 		Assert.True(Run.Until(() => Application.loadedLevelName == "menu", 100));
 		// Cleared once the book has stamped the objective achieved.
 		Assert.True(Run.Until(() => session.Show().Contains("NoWrongCities on"), 300));
-		session.Do("step 60", "click Options", "click DeleteProgress", "click DeleteConfirm", "click Close", "step 100");
-		session = Run.Scene("menu");
-		session.Do("step 200");
+		// The book shows it once the menu has loaded again; a mark locked now plays nothing.
+		session.Do("step 60", "click Options", "click DeleteProgress", "click DeleteConfirm", "click Close", "step 300");
 		Assert.Contains("Level_1_1 -> level_1_1, Locked_1_2 (locked), Locked_1_3 (locked)", Book(session));
 		Assert.Equal("stamps: ", session.Show().Split('\n').First(l => l.StartsWith("stamps")));
+		session.Do("click Locked_1_3", "step 100");
+		Assert.Equal("menu", Application.loadedLevelName);
 		Assert.Empty(Host.Errors);
 	}
 

@@ -163,6 +163,10 @@ public class OptionsDialog : MonoBehaviour
 	{
 		Storage.ResetPropgress();
 		deleteConfirmation.SetActive(false);
+		if (_fromMenu)
+		{
+			MenuController.UI.FadeOut(() => Application.LoadLevel(Game.MenuLevel)); // the menu builds the book from Storage as it loads
+		}
 	}
 
 	public void OnDeleteCancelClick()
