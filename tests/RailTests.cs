@@ -139,8 +139,10 @@ public class RailTests
 	[Fact]
 	public void GapInADragIsBridgedAroundTheRock()
 	{
+		// A gap over free cells is bridged by the straight track.
 		Session session = Run.Level("level_1_2");
-		session.Do("key W", "at 3 11", "press", "at 4 11", "at 5 11", "at 6 11", "at 7 11", "at 8 11", "at 9 11", "at 10 11");
+		session.Do("key W", "at 3 11", "press", "at 10 11");
+		Assert.Equal(Enumerable.Range(4, 7).Select(x => Run.Cell(x, 11)), The.Game.Painter.PathCells);
 		session.Do("at 14 11");
 		List<Cell> path = The.Game.Painter.PathCells.ToList();
 		Assert.Equal(Run.Cell(14, 11), path.Last());

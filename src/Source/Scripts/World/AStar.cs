@@ -16,6 +16,10 @@ public static class AStar
 
 	private const int MaxVisited = 20000;
 
+	// Costs are track lengths in tenths of a cell: a diagonal piece is longer than a straight one.
+	private const int Straight = 10;
+	private const int Diagonal = 14;
+
 	public static List<int> Find(IntPoint from, IntPoint to, Func<int, int, int, bool> passable, int maxLength,
 		bool allowSharpTurns, HashSet<int> firstDirections)
 	{
@@ -41,7 +45,7 @@ public static class AStar
 				}
 				return path;
 			}
-			if (!closed.Add(Key(best.x, best.y, best.dir)) || (maxLength > 0 && best.cost >= maxLength))
+			if (!closed.Add(Key(best.x, best.y, best.dir)) || (maxLength > 0 && best.cost >= maxLength * Straight))
 			{
 				continue;
 			}
@@ -52,7 +56,7 @@ public static class AStar
 					: allowSharpTurns || dir == best.dir || dir == Dir.RotateLeft(best.dir, 1) || dir == Dir.RotateRight(best.dir, 1);
 				if (allowed && !closed.Contains(Key(best.x + Dir.DX(dir), best.y + Dir.DY(dir), dir)) && passable(best.x, best.y, dir))
 				{
-					open.Add(new Node { x = best.x + Dir.DX(dir), y = best.y + Dir.DY(dir), dir = dir, cost = best.cost + 1, parent = best });
+					open.Add(new Node { x = best.x + Dir.DX(dir), y = best.y + Dir.DY(dir), dir = dir, cost = best.cost + (Dir.DX(dir) != 0 && Dir.DY(dir) != 0 ? Diagonal : Straight), parent = best });
 				}
 			}
 		}
@@ -66,6 +70,7 @@ public static class AStar
 
 	private static int Distance(Node node, IntPoint to)
 	{
-		return Math.Max(Math.Abs(node.x - to.x), Math.Abs(node.y - to.y));
+		int dx = Math.Abs(node.x - to.x), dy = Math.Abs(node.y - to.y);
+		return Straight * Math.Max(dx, dy) + (Diagonal - Straight) * Math.Min(dx, dy);
 	}
 }
