@@ -197,15 +197,16 @@ static partial class LevelScene
 	static void Map(int index, bool sandbox)
 	{
 		string colours = Colours[index];
-		int count = sandbox ? DepotSpots.GetLength(0) : colours.Length;
+		// The fourth level: its fourth depot in each of the groups A to D that the shuffler hands out, at a spot of its own.
 		bool delayedDepot = !sandbox && index % 6 == 3;
+		int count = sandbox ? DepotSpots.GetLength(0) : delayedDepot ? 7 : colours.Length;
 		for (int i = 0; i < count; i++)
 		{
-			GameObject depot = Depot(i, colours[i % colours.Length]);
-			if (sandbox || (delayedDepot && i == 3))
+			GameObject depot = Depot(i, colours[delayedDepot ? Math.Min(i, 3) : i % colours.Length]);
+			if (sandbox || (delayedDepot && i >= 3))
 			{
 				var delayed = depot.AddComponent<DelayedObject>();
-				delayed.groupId = sandbox ? 1 << i : 1;
+				delayed.groupId = sandbox ? 1 << i : 1 << (i - 3);
 			}
 		}
 		Rails(2, 11, Dir.E | Dir.W);
@@ -217,7 +218,7 @@ static partial class LevelScene
 		cow.AddComponent<Deletable>().penalty = 300;
 		inTheWay.Add(Placed(Building("House", 1500, 0).gameObject, 17, 11));
 		Thing("Rock", 12, 11, new Vector3(2f, 2f, 2f)).AddComponent<Undeletable>();
-		var factory = Thing("Factory", 2, 13, new Vector3(2f, 2f, 2f));
+		var factory = Thing("Factory", 1, 12, new Vector3(2f, 2f, 2f)); // beside the first depot
 		factory.AddComponent<CityObject>();
 		factory.GetComponent<CellAligned>().slightlyRotated = false;
 		factory.AddComponent<Production>().vagonType = VagonType.Cargo;

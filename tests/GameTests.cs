@@ -318,6 +318,24 @@ public class GameTests
 		Assert.Empty(Host.Errors);
 	}
 
+	// The factory beside the teal depot (1,11): about half of that depot's wagons are of its type. Here the other
+	// wagons are coaches only, so no other depot's train carries one.
+	[Fact]
+	public void AFactoryBesideADepotLoadsAboutHalfItsWagons()
+	{
+		Session session = Run.Level("level_1_2");
+		VagonFactory.SetCustomDescriptors(new[] { new VagonFactory.Descriptor { type = VagonType.PassengerOld, endYear = 3000 } });
+		var wagons = new List<KeyValuePair<Depot.DepotColor, VagonType>>();
+		The.Game.TrainDeparted += train => wagons.AddRange(train.descriptor.vagonTypes.Select(t => new KeyValuePair<Depot.DepotColor, VagonType>(CellOf(train).Depot.color, t)));
+		Host.FrameTime = 0.1f;
+		session.Do("key Alpha4");
+		Assert.True(Run.Until(() => wagons.Count(w => w.Key == Depot.DepotColor.Teal) >= 6, 1000));
+		Assert.Contains(new KeyValuePair<Depot.DepotColor, VagonType>(Depot.DepotColor.Teal, VagonType.Cargo), wagons);
+		Assert.Contains(new KeyValuePair<Depot.DepotColor, VagonType>(Depot.DepotColor.Teal, VagonType.PassengerOld), wagons);
+		Assert.All(wagons.Where(w => w.Key != Depot.DepotColor.Teal), w => Assert.Equal(VagonType.PassengerOld, w.Value));
+		Assert.Empty(Host.Errors);
+	}
+
 	// Host.FrameTime raised to 0.1 s in each level: their schedules' times in fewer frames.
 	[Fact]
 	public void InClassicModeCitiesAppearOnTheirSchedule()
@@ -336,7 +354,7 @@ public class GameTests
 		Assert.True(Run.Until(() => The.Game.Departators.Count == 3, 400));
 		Assert.InRange(The.Game.LevelTime, 30f, 31f);
 
-		// level_1_4: the Mansion at 45 s with a crane; one of the item's two shuffled groups at 90 s (depot 4 is group 1)
+		// level_1_4: the Mansion at 45 s with a crane; one of the item's two shuffled groups at 90 s, the fourth depot in each
 		Run.Level("level_1_4");
 		Host.FrameTime = 0.1f;
 		GameObject mansion = GameObject.Find("Mansion");
@@ -352,7 +370,7 @@ public class GameTests
 		Assert.InRange(The.Game.LevelTime, 90f, 91f);
 		Assert.Single(groups, g => sheduler.IsGroupSpawned(g));
 		Host.Step(3);
-		Assert.Equal(sheduler.IsGroupSpawned(1) ? 4 : 3, The.Game.Departators.Count);
+		Assert.Equal(4, The.Game.Departators.Count);
 		Assert.Empty(Host.Errors);
 	}
 

@@ -46,7 +46,7 @@ public class PlayTests
 		Assert.Equal(2, shows.Length);
 		// The track from the teal depot round the rock to the yellow one, and a train at the teal depot bound there.
 		Assert.Contains(" 11  T---------~^", shows[0]);
-		Assert.Contains(" 12  .........../", shows[0]);
+		Assert.Contains(" 12  f........../", shows[0]);
 		Assert.Contains("NotifierButton@0,12 [NotifierYellow]", shows[0]);
 		// Sent off, it arrived: its reward added to the money.
 		Assert.DoesNotContain("NotifierButton@0,12", shows[1]);
