@@ -12,16 +12,12 @@ public static class SteamPlayerPrefs
     private const string LanguageVariable = "STEAM_LANGUAGE";
     private const string DefaultLanguage = "english";
 
-    private static readonly object _lock = new object();
     private static Dictionary<string, object> _values;
     private static string _path;
 
     public static bool HasKey(string key)
     {
-        lock (_lock)
-        {
-            return Values.ContainsKey(key);
-        }
+        return Values.ContainsKey(key);
     }
 
     public static int GetInt(string key, int defaultValue = 0)
@@ -60,10 +56,7 @@ public static class SteamPlayerPrefs
     // Steam may come up after the game; here there is only the file to load, if it is not loaded yet.
     public static void TryToReinitializeIfNeeded()
     {
-        lock (_lock)
-        {
-            Load();
-        }
+        Load();
     }
 
     public static Locale.Locales GetDefaultLocale()
@@ -93,20 +86,14 @@ public static class SteamPlayerPrefs
 
     private static object Get(string key)
     {
-        lock (_lock)
-        {
-            object value;
-            return Values.TryGetValue(key, out value) ? value : null;
-        }
+        object value;
+        return Values.TryGetValue(key, out value) ? value : null;
     }
 
     private static void Set(string key, object value)
     {
-        lock (_lock)
-        {
-            Values[key] = value;
-            Write();
-        }
+        Values[key] = value;
+        Write();
     }
 
     private static void Load()
@@ -129,8 +116,8 @@ public static class SteamPlayerPrefs
             {
                 continue;
             }
-            string key = Unescape(parts[1]);
-            string text = Unescape(parts[2]);
+            string key = parts[1];
+            string text = parts[2];
             int intValue;
             float floatValue;
             switch (parts[0])
@@ -176,7 +163,7 @@ public static class SteamPlayerPrefs
                 type = "s";
                 text = (string) pair.Value;
             }
-            builder.Append(type).Append('\t').Append(Escape(pair.Key)).Append('\t').Append(Escape(text)).Append('\n');
+            builder.Append(type).Append('\t').Append(pair.Key).Append('\t').Append(text).Append('\n');
         }
 
         string path = FilePath;
@@ -199,39 +186,5 @@ public static class SteamPlayerPrefs
             }
             return _path;
         }
-    }
-
-    private static string Escape(string text)
-    {
-        return text.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\r", "\\r").Replace("\n", "\\n");
-    }
-
-    private static string Unescape(string text)
-    {
-        if (text.IndexOf('\\') < 0)
-        {
-            return text;
-        }
-        StringBuilder builder = new StringBuilder(text.Length);
-        for (int i = 0; i < text.Length; ++i)
-        {
-            char c = text[i];
-            if (c == '\\' && i + 1 < text.Length)
-            {
-                char next = text[++i];
-                switch (next)
-                {
-                    case 't': builder.Append('\t'); break;
-                    case 'r': builder.Append('\r'); break;
-                    case 'n': builder.Append('\n'); break;
-                    default: builder.Append(next); break;
-                }
-            }
-            else
-            {
-                builder.Append(c);
-            }
-        }
-        return builder.ToString();
     }
 }

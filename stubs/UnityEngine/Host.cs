@@ -193,10 +193,10 @@ namespace UnityEngine
             else obj.destroyed = true;
         }
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string method)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (!owner.go.activeInHierarchy) { Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!"); return null; }
-            var co = new Coroutine { owner = owner, routine = routine, method = method };
+            var co = new Coroutine { owner = owner, routine = routine };
             coroutines.Add(co); Advance(co); return co;
         }
         static void Advance(Coroutine co)
@@ -206,7 +206,6 @@ namespace UnityEngine
             object cur = co.routine.Current; co.frame = Time.frameCount; co.kind = 0;
             if (cur is WaitForSeconds w) { co.kind = 1; co.at = Time.t + w.seconds; }
             else if (cur is WaitForEndOfFrame) co.kind = 2;
-            else if (cur is Coroutine c) { co.kind = 3; co.wait = c; }
         }
         static void RunCoroutines(bool endOfFrame)
         {
@@ -214,7 +213,7 @@ namespace UnityEngine
             {
                 if (co.done) continue;
                 if (!Object.Alive(co.owner) || !co.owner.go.activeInHierarchy) { co.done = true; continue; }
-                bool due = co.kind == 3 ? co.wait.done : endOfFrame ? co.kind == 2
+                bool due = endOfFrame ? co.kind == 2
                     : co.kind == 0 ? Time.frameCount > co.frame : co.kind == 1 && Time.frameCount > co.frame && Time.t >= co.at - 1e-5;
                 if (due) Advance(co);
             }
@@ -320,11 +319,7 @@ namespace UnityEngine
         {
             var m = hasArg ? Find(target.GetType(), name, 1) ?? Find(target.GetType(), name, 0) : Find(target.GetType(), name, 0);
             if (m == null) return false;
-            try
-            {
-                var r = m.Invoke(target, m.GetParameters().Length == 1 ? new[] { arg } : null);
-                if (r is IEnumerator e) Host.StartCoroutine(target, e, name);
-            }
+            try { m.Invoke(target, m.GetParameters().Length == 1 ? new[] { arg } : null); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
             catch (Exception e) { Debug.LogException(e); }
             return true;
@@ -334,7 +329,6 @@ namespace UnityEngine
     public static class Time
     {
         internal static double t, tl;
-        public static float time => (float)t;
         public static float timeSinceLevelLoad => (float)tl;
         public static float deltaTime { get; internal set; } = 0.02f;
         public static float fixedDeltaTime { get; internal set; } = 0.02f;
@@ -360,7 +354,6 @@ namespace UnityEngine
         public static void Quit() => Host.QuitRequested = true;
         public static bool isPlaying => true;
         public static bool isWebPlayer => false;
-        public static bool isEditor => false;
         public static string absoluteURL => "";
     }
 
@@ -368,14 +361,10 @@ namespace UnityEngine
     {
         static string Trace() => new System.Diagnostics.StackTrace(2, true).ToString();
         public static void Log(object message) => Host.Log(message?.ToString() ?? "Null", "", LogType.Log);
-        public static void Log(object message, Object context) => Log(message);
         public static void LogWarning(object message) => Host.Log(message?.ToString() ?? "Null", "", LogType.Warning);
         public static void LogError(object message) => Host.Log(message?.ToString() ?? "Null", Trace(), LogType.Error);
-        public static void LogError(object message, Object context) => LogError(message);
         public static void LogException(Exception e) => Host.Log(e.GetType().Name + ": " + e.Message, e.StackTrace ?? "", LogType.Exception);
-        public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
     }
 
     public struct Resolution { public int width, height, refreshRate; public override string ToString() => width + " x " + height + " @ " + refreshRate + "Hz"; }
@@ -394,7 +383,6 @@ namespace UnityEngine
     public static class QualitySettings
     {
         static int level = 5;
-        public static string[] names => new[] { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" };
         public static int GetQualityLevel() => level;
         public static void SetQualityLevel(int index) => SetQualityLevel(index, true);
         public static void SetQualityLevel(int index, bool applyExpensiveChanges) => level = Mathf.Clamp(index, 0, 5);

@@ -27,11 +27,9 @@ namespace UnityEngine
         public override int GetHashCode() => id;
         public override string ToString() => destroyed ? "null" : name + " (" + GetType().FullName + ")";
 
-        public static Object Instantiate(Object original) => Cloner.Clone(original, null, null);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, position, rotation);
         public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, null);
         public static void Destroy(Object obj) => Host.Destroy(obj, 0f);
-        public static void Destroy(Object obj, float t) => Host.Destroy(obj, t);
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
@@ -68,7 +66,6 @@ namespace UnityEngine
         public Transform transform => tr;
         public bool activeSelf => self;
         public bool activeInHierarchy => self && (tr.parent == null || tr.parent.go.activeInHierarchy);
-        public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
         public void SetActive(bool value)
         {
             if (self == value) return;
@@ -98,31 +95,18 @@ namespace UnityEngine
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type type) { foreach (var c in comps) if (type.IsInstanceOfType(c)) return c; return null; }
         public T[] GetComponents<T>() => comps.OfType<T>().ToArray();
-        public T GetComponentInChildren<T>() => InChildren<T>(false).FirstOrDefault();
-        public T GetComponentInChildren<T>(bool includeInactive) => InChildren<T>(includeInactive).FirstOrDefault();
-        public T[] GetComponentsInChildren<T>() => InChildren<T>(false).ToArray();
-        public T[] GetComponentsInChildren<T>(bool includeInactive) => InChildren<T>(includeInactive).ToArray();
-        IEnumerable<T> InChildren<T>(bool inactive)
+        public T GetComponentInChildren<T>() => InChildren<T>().FirstOrDefault();
+        IEnumerable<T> InChildren<T>()
         {
-            if (!inactive && !activeInHierarchy) yield break;
+            if (!activeInHierarchy) yield break;
             foreach (var c in comps.ToArray()) if (c is T t) yield return t;
-            foreach (var ch in tr.children.ToArray()) foreach (var t in ch.go.InChildren<T>(inactive)) yield return t;
+            foreach (var ch in tr.children.ToArray()) foreach (var t in ch.go.InChildren<T>()) yield return t;
         }
 
         public Renderer renderer => GetComponent<Renderer>();
         public Collider collider => GetComponent<Collider>();
         public AudioSource audio => GetComponent<AudioSource>();
         public Animation animation => GetComponent<Animation>();
-        public Rigidbody rigidbody => GetComponent<Rigidbody>();
-        public Light light => GetComponent<Light>();
-
-        public void SendMessage(string methodName) => SendMessage(methodName, null);
-        public void SendMessage(string methodName, object value)
-        {
-            bool any = false;
-            foreach (var c in comps.ToArray()) if (c is MonoBehaviour mb && Alive(mb)) any |= Msg.Call(mb, methodName, value, true);
-            if (!any) Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
 
         public static GameObject Find(string name)
         {
@@ -139,18 +123,10 @@ namespace UnityEngine
         public override string name { get { return go.name; } set { go.name = value; } }
         public string tag { get { return go.tag; } set { go.tag = value; } }
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
-        public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
-        public T GetComponentInChildren<T>(bool includeInactive) => go.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>();
-        public T[] GetComponentsInChildren<T>(bool includeInactive) => go.GetComponentsInChildren<T>(includeInactive);
         public Renderer renderer => go.renderer;
         public Collider collider => go.collider;
         public AudioSource audio => go.audio;
         public Animation animation => go.animation;
-        public Rigidbody rigidbody => go.rigidbody;
-        public Light light => go.light;
     }
 
     public class Transform : Component, IEnumerable
@@ -177,8 +153,6 @@ namespace UnityEngine
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 lossyScale => _parent == null ? ls : Vector3.Scale(_parent.lossyScale, ls);
         public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
-        public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
 
         public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
         public Vector3 InverseTransformPoint(Vector3 p)
@@ -188,7 +162,6 @@ namespace UnityEngine
         }
 
         public Transform parent { get { return _parent; } set { SetParent(value, true); } }
-        public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if (ReferenceEquals(p, this) || ReferenceEquals(p, _parent)) return;
@@ -205,9 +178,6 @@ namespace UnityEngine
             if (p != null && p.go.isAsset != go.isAsset) Host.SetAsset(go, p.go.isAsset);
             Host.HierarchyChanged(go, was);
         }
-        public Transform root { get { var t = this; while (t._parent != null) t = t._parent; return t; } }
-        public int childCount => children.Count;
-        public Transform GetChild(int i) => children[i];
         public Transform FindChild(string n) => Find(n);
         public Transform Find(string n)
         {
@@ -218,7 +188,6 @@ namespace UnityEngine
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
         public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z), Space.Self);
-        public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
         public void Rotate(Vector3 eulers, Space space)
         {
             var q = Quaternion.Euler(eulers);
@@ -255,23 +224,16 @@ namespace UnityEngine
     {
         internal bool awoken, started;
 
-        public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine, null);
+        public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
         public Coroutine StartCoroutine(string methodName, object value)
         {
             var m = Msg.Find(GetType(), methodName, value == null ? 0 : 1) ?? Msg.Find(GetType(), methodName, 1 - (value == null ? 0 : 1));
             if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
             var e = m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }) as IEnumerator;
-            return e == null ? null : Host.StartCoroutine(this, e, methodName);
+            return e == null ? null : Host.StartCoroutine(this, e);
         }
-        public void StopCoroutine(string methodName) { foreach (var c in Host.coroutines) if (c.owner == this && c.method == methodName) c.done = true; }
-        public void StopCoroutine(IEnumerator routine) { foreach (var c in Host.coroutines) if (c.owner == this && c.routine == routine) c.done = true; }
-        public void StopAllCoroutines() { foreach (var c in Host.coroutines) if (c.owner == this) c.done = true; }
 
         public void Invoke(string methodName, float time) => Host.invokes.Add(new Host.Invocation { owner = this, method = methodName, at = Time.t + time, frame = Time.frameCount });
-        public void CancelInvoke() => Host.invokes.RemoveAll(i => i.owner == this);
-        public void CancelInvoke(string methodName) => Host.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-        public bool IsInvoking() => Host.invokes.Any(i => i.owner == this);
-        public bool IsInvoking(string methodName) => Host.invokes.Any(i => i.owner == this && i.method == methodName);
     }
 
     public class YieldInstruction { }
@@ -279,8 +241,8 @@ namespace UnityEngine
     public sealed class WaitForEndOfFrame : YieldInstruction { }
     public sealed class Coroutine : YieldInstruction
     {
-        internal MonoBehaviour owner; internal IEnumerator routine; internal string method;
-        internal int kind, frame; internal double at; internal Coroutine wait; internal bool done;
+        internal MonoBehaviour owner; internal IEnumerator routine;
+        internal int kind, frame; internal double at; internal bool done;
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }

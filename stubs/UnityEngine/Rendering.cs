@@ -74,7 +74,6 @@ namespace UnityEngine
     {
         public bool loop, isPlaying;
         public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
     }
     public sealed class Sprite : Object { }
 
@@ -88,9 +87,7 @@ namespace UnityEngine
 
     public sealed class ParticleSystem : Component
     {
-        public bool enableEmission = true, isPlaying;
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
+        public bool enableEmission = true;
     }
 
     public sealed class Terrain : Behaviour
@@ -106,7 +103,6 @@ namespace UnityEngine
         public static void DrawCube(Vector3 center, Vector3 size) { }
         public static void DrawWireSphere(Vector3 center, float radius) { }
         public static void DrawSphere(Vector3 center, float radius) { }
-        public static void DrawLine(Vector3 from, Vector3 to) { }
         public static void DrawIcon(Vector3 center, string name) { }
         public static void DrawIcon(Vector3 center, string name, bool allowScaling) { }
     }
@@ -154,10 +150,8 @@ namespace UnityEngine
         public float volume = 1f;
         public bool loop, ignoreListenerVolume;
         [NonSerialized] public List<AudioClip> played = new List<AudioClip>();
-        [NonSerialized] double playStart; [NonSerialized] bool playing;
-        public bool isPlaying => playing && clip != null && (loop || Time.t - playStart < clip.length);
-        public void Play() { if (!enabled || !go.activeInHierarchy) return; playing = true; playStart = Time.t; if (clip != null) played.Add(clip); }
-        public void Stop() => playing = false;
+        public void Play() { if (enabled && go.activeInHierarchy && clip != null) played.Add(clip); }
+        public void Stop() { }
         public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
         public void PlayOneShot(AudioClip clip, float volumeScale) { if (enabled && go.activeInHierarchy && clip != null) played.Add(clip); }
     }
@@ -265,7 +259,6 @@ namespace UnityEngine
             return true;
         }
         public void Stop() { foreach (var s in States) s.Halt(); }
-        public void Stop(string name) => this[name]?.Halt();
         public void Rewind(string name) { var s = this[name]; if (s != null) { s.time = 0; s.last = -1e-6f; } }
         public IEnumerator GetEnumerator() => States.ToArray().GetEnumerator();
         internal void Tick(float dt) { foreach (var s in States.ToArray()) if (s.enabled) s.Tick(dt, go); }

@@ -12,7 +12,6 @@ namespace UnityEngine
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
     // A serialized listener (as wired in the editor; the host adds them with Host.AddPersistentListener): Instantiate remaps its target.
@@ -22,7 +21,6 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         [SerializeField] internal List<PersistentCall> persistent = new List<PersistentCall>();
-        public abstract void RemoveAllListeners();
         protected void InvokePersistent(object arg, bool hasArg)
         {
             foreach (var p in persistent.ToArray())
@@ -46,11 +44,7 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent : UnityEventBase
     {
-        [NonSerialized] List<UnityAction> calls = new List<UnityAction>();
-        public void AddListener(UnityAction call) => calls.Add(call);
-        public void RemoveListener(UnityAction call) => calls.Remove(call);
-        public override void RemoveAllListeners() => calls.Clear();
-        public void Invoke() { InvokePersistent(null, false); foreach (var c in calls.ToArray()) c(); }
+        public void Invoke() => InvokePersistent(null, false);
     }
 
     [Serializable]
@@ -58,8 +52,6 @@ namespace UnityEngine.Events
     {
         [NonSerialized] List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => calls.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => calls.Remove(call);
-        public override void RemoveAllListeners() => calls.Clear();
         public void Invoke(T0 arg0) { InvokePersistent(arg0, true); foreach (var c in calls.ToArray()) c(arg0); }
     }
 }
