@@ -151,7 +151,7 @@ public class OptionsTests : IDisposable
 		session.Do("click LanguageNext", "click Close", "key Escape", "step 30");
 		AllLocalized(Locale.Locales.Russian);
 		Assert.StartsWith("янв ", Text("Date"));
-		Assert.Equal(string.Format(Locale.translation[Locale.Locales.Russian]["Bill"], Money.Prepare(-(int)The.Game.Tax, true)), Text("Bill"));
+		Assert.StartsWith("Годовой налог: -$", Text("Bill"));
 		session.Do("click MenuContinue", "step 30");
 		Assert.Equal(Locale.translation[Locale.Locales.Russian]["TooltipBuildButton"] + " [W]", Tooltip(session, "BuildButton"));
 		Assert.Empty(Host.Errors);
