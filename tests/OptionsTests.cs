@@ -231,15 +231,8 @@ public class OptionsTests : IDisposable
 		// Progress to clear: from a new player's book (cleared here first), a level won here (made short, to end
 		// quickly) opens the next; Play starts from a copy of the prefs file the game wrote.
 		MenuOptions().Do("click DeleteProgress", "click DeleteConfirm", "click Close");
-		Session session = Run.Level("level_1_2");
-		The.Game.config.levelLength = 60f;
-		Host.FrameTime = 0.1f;
-		session.Do("key Alpha4");
-		Assert.True(Run.Until(() => GameObject.Find("VictoryDialog(Clone)") != null, 300));
-		Host.FrameTime = 0.02f;
-		Host.Step(5);
-		string prefs = Run.TempFile();
-		File.Copy(Environment.GetEnvironmentVariable("STEAM_PREFS_FILE"), prefs);
+		Run.Win("level_1_2");
+		string prefs = Run.CopyOfPrefs();
 
 		string first = Run.Play(prefs, "", "step 200", "show", "click Options", "set EffectsVolume 0.3", "set MusicVolume 0.2",
 			"click ColorblindMode", "click LanguageNext", "click InvertZoom", "set ScrollSpeed 80", "click BuildModeKey1", "key B",

@@ -15,28 +15,6 @@ public class StorageTests
 		return session.Show().Split('\n').First(l => l.StartsWith("book"));
 	}
 
-	// Plays the level to its victory. To end quickly, the level is made short (60 s, before waiting trains start
-	// leaving on their own to crash at the ends of the depots' tracks) and the frames long.
-	static Session Win(string level, Session session = null)
-	{
-		session = session ?? Run.Level(level);
-		The.Game.config.levelLength = 60f;
-		Host.FrameTime = 0.1f;
-		session.Do("key Alpha4");
-		Assert.True(Run.Until(() => GameObject.Find("VictoryDialog(Clone)") != null, 300));
-		Host.FrameTime = 0.02f;
-		Host.Step(5);
-		return session;
-	}
-
-	// A copy of the prefs file the game wrote here, for Play to start from.
-	static string CopyOfPrefs()
-	{
-		string prefs = Run.TempFile();
-		File.Copy(Environment.GetEnvironmentVariable("STEAM_PREFS_FILE"), prefs);
-		return prefs;
-	}
-
 	[Fact]
 	public void TheProgressIsSavedAndLoadedInTheNextRuns()
 	{
