@@ -226,7 +226,7 @@ public static class Storage {
 			new LevelData(2, 2),
 			new LevelData(2, 3),
 			new LevelData(2, 4),
-			new LevelData(2, 5),
+			new LevelData(2, 5, 3, 0),
 			new LevelData(sandbox : true), // sandbox mode
 		},
 		
