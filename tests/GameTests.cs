@@ -163,6 +163,8 @@ public class GameTests
 	public void ATrainDeliveredToItsColourPaysItsRewardAndTheCityGrowsWithACrane()
 	{
 		Session session = Run.Level("level_1_2");
+		// The town grows even with a single kind of building it can afford.
+		The.Game.CityManager.cityObjects.RemoveRange(1, 4);
 		Departator source = WaitingOnTheLine(session, true);
 		Depot destination = source.SheduledDestination;
 		Func<int> houses = () => CellOf(destination).AllSiblings.Count(c => c.City != null && c.City.gameObject != destination.gameObject);

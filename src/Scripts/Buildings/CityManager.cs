@@ -98,7 +98,7 @@ public class CityManager : MonoBehaviour
             cellPenalty += (int)deletable.penalty;
         }
         var list = FilterByRareness(FilterByPrice(availableBuildings, additionalPenalty, cell.cityInvestitions - cellPenalty), cell).ToList();
-        if(list.Count > 1)
+        if(list.Count > 0)
         {
             var building = list[UnityEngine.Random.Range(0, list.Count)].gameObject;
             var cells = The.Game.World.GetAffectedCells(building, cell.Bounds.center);
