@@ -279,6 +279,28 @@ public class RailTests
 		Assert.Empty(Host.Errors);
 	}
 
+	// Stopped on the line and reversed, the train keeps its cells with the locomotive at the rear end, and goes back.
+	[Fact]
+	public void AStoppedTrainReversesFromItsRearEnd()
+	{
+		Session session = Run.Level("level_1_2");
+		Column(session);
+		Departator source = Waiting(session, d => Home(d).X == 13 && d.SheduledDestination.StartPath.Cell.X == 13, 3000);
+		Train train = Dispatch(session, source);
+		session.Do("key Alpha1", "step 400", "mouse TrainPause", "click TrainPause");
+		Assert.True(Run.Until(() => train.Velocity == 0f, 300));
+		float length = 0f;
+		for (Vagon v = train; v != null; v = v.Next)
+			length += v.length + 0.1f;
+		Vector3 stood = train.transform.position;
+		session.Do("mouse TrainReverse", "click TrainReverse");
+		Vector3 reversed = train.transform.position;
+		Assert.Equal(length, Vector3.Distance(stood, reversed), 2);
+		session.Do("mouse TrainResume", "click TrainResume", "step 200");
+		Assert.True(Vector3.Distance(train.transform.position, source.transform.position) < Vector3.Distance(reversed, source.transform.position) - 0.5f);
+		Assert.Empty(Host.Errors);
+	}
+
 	[Fact]
 	public void TrainOffTheEndOfTheTrackCrashesAndBreaksTheRails()
 	{

@@ -446,7 +446,8 @@ public class Train : Vagon
             position -= v.length + VAGON_CONNECTOR_LENGTH;
         }
 
-        _position = 1 - position / node.Value.Trajectory.Length;
+        // the rear end, or the end of the piece where the rear still hangs off the map as a train comes in
+        _position = node.Value.Trajectory.Length - (node.Next != null ? position : Mathf.Max(position, 0));
         var descriptor = new LinkedList<Path>();
 
         for (; node != null; node = node.Previous)
