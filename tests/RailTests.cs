@@ -111,6 +111,14 @@ public class RailTests
 		Session session = Run.Level("level_1_2");
 		session.Do("key W", "at 3 11", "press", "at 4 11", "at 5 11");
 		Assert.Equal(2, Shown("RailBlueprint"));
+		// A jog, its two bends each turned to its own ends (the look runs from one end to the end three steps clockwise).
+		session.Do("at 6 12", "at 7 12", "step");
+		foreach (var bend in new[] { Tuple.Create(Run.Cell(5, 11), W | NE), Tuple.Create(Run.Cell(6, 12), SW | E) })
+		{
+			GameObject look = Host.Objects.Single(go => go.activeInHierarchy && go.name == "RailBlueprintBend(Clone)"
+				&& The.Game.World.GetCellAtPoint(go.transform.position) == bend.Item1);
+			Assert.Equal(bend.Item2, RotateRight(N | SE, Mathf.RoundToInt(look.transform.eulerAngles.y / 45f)));
+		}
 		session.Do("press right", "release right");
 		Assert.Equal(0, Shown("RailBlueprint"));
 		Assert.Empty(Texts("PathPrice"));

@@ -162,7 +162,9 @@ public class Rail : Trajectory
 		bool straight = HighestBit(Mask) == Dir.GetOpposite(LowestBit(Mask));
 		_visual = Pool.Create(looks[straight ? 0 : Mathf.Min(1, looks.Length - 1)]);
 		_visual.transform.position = Cell.Bounds.center;
-		_visual.transform.rotation = Quaternion.Euler(0, 45f * Dir.IndexOf(LowestBit(Mask)), 0);
+		// a bend's look runs from one end to the end three steps clockwise (N to SE unturned)
+		int from = straight || Dir.RotateRight(LowestBit(Mask), 3) == HighestBit(Mask) ? LowestBit(Mask) : HighestBit(Mask);
+		_visual.transform.rotation = Quaternion.Euler(0, 45f * Dir.IndexOf(from), 0);
 	}
 
 	private static Vector3 EndPoint(Cell cell, int dir)
