@@ -761,7 +761,7 @@ public class LevelSettings
         {
             minVagons = 2,
             maxVagons = 4,
-            startYear = 1818,
+            startYear = 1918,
             endYear = 1950,
             price = 2250f
         },
