@@ -283,12 +283,6 @@ public class Departator : MonoBehaviour
                 Scheduled();
             }
         }
-        TrainsDeparted++;
-        var schedDeparture = departure.destination.GetComponent<Departator>();
-        if(schedDeparture)
-        {
-            schedDeparture.TrainsTargeted++;
-        }
     }
 
     public void ScheduleTrain(Depot destination, int typeIndex, List<VagonType> vagonTypes, float reward, bool advancedTrain = false, int specialTrainId = 0)
@@ -303,5 +297,11 @@ public class Departator : MonoBehaviour
             advancedTrain = advancedTrain,
             specialTrainId = specialTrainId
         });
+        TrainsDeparted++; // once a train: a queued one comes through the private ScheduleTrain again
+        var schedDeparture = destination.GetComponent<Departator>();
+        if(schedDeparture)
+        {
+            schedDeparture.TrainsTargeted++;
+        }
     }
 }
