@@ -90,8 +90,11 @@ public class CityObject : MonoBehaviour
                     if(info.last)
                     {
                         transform.position = endPos;
-                        Pool.Recycle(craneObj);
                     }
+                }
+                if(info.last)
+                {
+                    Pool.Recycle(craneObj);
                 }
             }, (t, s, e, l) => MathUtils.MinMax(0f, t * 2f - 0.75f, 1f), () => The.Game.Paused, null);
         }, null);
