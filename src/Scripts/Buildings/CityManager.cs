@@ -184,7 +184,7 @@ public class CityManager : MonoBehaviour
                     {
                         name = name.Substring(0, name.Length - "(Clone)".Length);
                     }
-                    var dist = Mathf.Min(Mathf.Abs(y), Mathf.Abs(x));
+                    var dist = Mathf.Max(Mathf.Abs(y), Mathf.Abs(x));
                     if(!surroundingObjects.ContainsKey(name))
                     {
                         surroundingObjects[name] = dist;
