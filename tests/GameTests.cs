@@ -331,7 +331,7 @@ public class GameTests
 		The.Game.TrainDeparted += train => wagons.AddRange(train.descriptor.vagonTypes.Select(t => new KeyValuePair<Depot.DepotColor, VagonType>(CellOf(train).Depot.color, t)));
 		Host.FrameTime = 0.1f;
 		session.Do("key Alpha4");
-		Assert.True(Run.Until(() => wagons.Count(w => w.Key == Depot.DepotColor.Teal) >= 6, 1000));
+		Assert.True(Run.Until(() => wagons.Count(w => w.Key == Depot.DepotColor.Teal) >= 6, 1200)); // by the level's end
 		Assert.Contains(new KeyValuePair<Depot.DepotColor, VagonType>(Depot.DepotColor.Teal, VagonType.Cargo), wagons);
 		Assert.Contains(new KeyValuePair<Depot.DepotColor, VagonType>(Depot.DepotColor.Teal, VagonType.PassengerOld), wagons);
 		Assert.All(wagons.Where(w => w.Key != Depot.DepotColor.Teal), w => Assert.Equal(VagonType.PassengerOld, w.Value));

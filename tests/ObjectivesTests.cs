@@ -320,11 +320,11 @@ public class ObjectivesTests
 
 		// Money earned: the rewards of delivered trains.
 		session = Run.Level("level_2_1");
-		session.Paint(3, 11, 4, 11, 5, 11, 6, 11, 7, 11, 8, 11, 9, 11, 10, 11, 11, 11, 12, 12, 13, 13, 13, 14);
+		session.Paint(Enumerable.Range(1, 14).SelectMany(y => new[] { 13, y }).ToArray());
 		session.Do("key Alpha4");
-		Departator teal = DepotAt(1, 11), red = DepotAt(13, 14);
-		Departator sent = WaitingTrain(d => d == teal && d.SheduledDestination == red.GetComponent<Depot>()
-			|| d == red && d.SheduledDestination == teal.GetComponent<Depot>());
+		Departator north = DepotAt(13, 1), south = DepotAt(13, 14);
+		Departator sent = WaitingTrain(d => d == north && d.SheduledDestination == south.GetComponent<Depot>()
+			|| d == south && d.SheduledDestination == north.GetComponent<Depot>());
 		Dispatch(session, sent);
 		Assert.Equal(0, Count(LevelBonus.Kind.CollectMoney));
 		Assert.True(Run.Until(() => The.Game.DeliveredTrains == 1, 1000));
@@ -349,9 +349,9 @@ public class ObjectivesTests
 		Assert.Equal("ProgressFailed", Progress(LevelBonus.Kind.DoNotDestroyObjects));
 		Assert.Empty(Host.Errors);
 
-		// A train stopped by the player, out on a track from the teal depot.
+		// A train stopped by the player, out on a track from the teal depot (short of 10,4, where a house appears).
 		session = Run.Level("level_1_4");
-		session.Paint(3, 11, 4, 11, 5, 11, 6, 11, 7, 11, 8, 11, 9, 11, 10, 10, 10, 9, 10, 8, 10, 7, 10, 6, 10, 5, 10, 4);
+		session.Paint(3, 11, 4, 11, 5, 11, 6, 11, 7, 11, 8, 11, 9, 11, 10, 10, 10, 9, 10, 8, 10, 7, 10, 6, 10, 5);
 		session.Do("key Alpha4");
 		Dispatch(session, WaitingTrain(d => CellOf(d) == Run.Cell(1, 11)));
 		Assert.True(Run.Until(() => The.Game.Trains.Count == 1 && The.Game.Trains[0].ControlAvailable, 200));

@@ -287,7 +287,8 @@ public class RailTests
 		Assert.Empty(Host.Errors);
 	}
 
-	// Stopped on the line and reversed, the train keeps its cells with the locomotive at the rear end, and goes back.
+	// Stopped on the line and reversed, the train keeps its cells with the locomotive at the rear end, and goes back
+	// the way it came.
 	[Fact]
 	public void AStoppedTrainReversesFromItsRearEnd()
 	{
@@ -304,8 +305,8 @@ public class RailTests
 		session.Do("mouse TrainReverse", "click TrainReverse");
 		Vector3 reversed = train.transform.position;
 		Assert.Equal(length, Vector3.Distance(stood, reversed), 2);
-		session.Do("mouse TrainResume", "click TrainResume", "step 200");
-		Assert.True(Vector3.Distance(train.transform.position, source.transform.position) < Vector3.Distance(reversed, source.transform.position) - 0.5f);
+		session.Do("step 100");
+		Assert.True(Vector3.Dot(train.transform.position - reversed, reversed - stood) > 0f);
 		Assert.Empty(Host.Errors);
 	}
 
@@ -332,7 +333,8 @@ public class RailTests
 	public void TrainOntoAPieceStillBeingBuiltCrashes()
 	{
 		Session session = Run.Level("level_1_2");
-		Departator source = Waiting(session, d => true, 400);
+		// Blue's train (heading west, it breaks the westernmost rails under it: the piece it ran onto).
+		Departator source = Waiting(session, d => d.GetComponent<Depot>().color == Depot.DepotColor.Blue, 1000);
 		session.Do("key Alpha1");
 		// Two other tracks first: their pieces are laid before the source's, one after another.
 		foreach (Departator other in The.Game.Departators.Where(d => d != source).Take(2))

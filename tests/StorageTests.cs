@@ -148,15 +148,15 @@ public class StorageTests
 	[Fact]
 	public void TheStatsAreRecordedInAVictory()
 	{
-		// A train delivered on a track from the teal depot to the yellow one.
+		// A train delivered on a track from the red depot to the yellow one.
 		Session session = Run.Level("level_1_2");
 		int delivered = Stat("TrainsDelivered"), tiles = Stat("RailTilesBuilt");
-		session.Paint(3, 11, 4, 11, 5, 11, 6, 11, 7, 11, 8, 11, 9, 11, 10, 11, 11, 11, 12, 12, 13, 13, 13, 14);
+		session.Paint(Enumerable.Range(1, 14).SelectMany(y => new[] { 13, y }).ToArray());
 		session.Do("key Alpha4");
-		Depot teal = Run.Cell(1, 11).Depot, yellow = Run.Cell(13, 14).Depot;
+		Depot red = Run.Cell(13, 1).Depot, yellow = Run.Cell(13, 14).Depot;
 		Departator sent = null;
-		Assert.True(Run.Until(() => (sent = The.Game.Departators.FirstOrDefault(d => d.GetComponent<Depot>() == teal && d.SheduledDestination == yellow
-			|| d.GetComponent<Depot>() == yellow && d.SheduledDestination == teal)) != null, 1500));
+		Assert.True(Run.Until(() => (sent = The.Game.Departators.FirstOrDefault(d => d.GetComponent<Depot>() == red && d.SheduledDestination == yellow
+			|| d.GetComponent<Depot>() == yellow && d.SheduledDestination == red)) != null, 1500));
 		Cell cell = The.Game.World.GetCellAtPoint(sent.transform.position);
 		session.Do("at " + cell.X + " " + cell.Y, "click CityButton");
 		Assert.True(Run.Until(() => The.Game.DeliveredTrains == 1, 1000));

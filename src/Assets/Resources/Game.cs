@@ -475,7 +475,7 @@ public class Utils {
 	
 	public static void ShuffleArray<T>(IList<T> array) {
 		for (int i = 0; i < array.Count; ++i) {
-			int randomIndex = UnityEngine.Random.Range(0, array.Count);
+			int randomIndex = UnityEngine.Random.Range(i, array.Count);
 			T temp = array[i];
 			array[i] = array[randomIndex];
 			array[randomIndex] = temp;

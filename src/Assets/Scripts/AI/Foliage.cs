@@ -83,7 +83,7 @@ public class Foliage : MonoBehaviour
             while (attempt-- > 0 && !success)
             {
                 go.transform.Rotate(Vector3.forward, Random.value * 360.0f);
-                go.transform.localScale *= Random.Range(0.8f, 1.2f);
+                go.transform.localScale = prefab.transform.localScale * Random.Range(0.8f, 1.2f);
 
                 success = World.PlaceObjectInBounds(go, cell.Bounds);
             }
