@@ -542,7 +542,7 @@ public class GameTests
 		Assert.Empty(Host.Errors);
 	}
 
-	// The Escape menu's Restart loads the level again; there Escape opens the menu as before.
+	// The Escape menu's Restart loads the level again; there Escape opens the menu as before, also as it closes.
 	[Fact]
 	public void TheEscapeMenuOpensAgainAfterItsRestart()
 	{
@@ -552,6 +552,10 @@ public class GameTests
 			session.Do("key Escape", "step 30", "click MenuRestart", "step 10", "click Begin", "step 40");
 			Assert.True(The.Game.LevelTime < 2f);
 			session.Do("key Escape", "step 30");
+			Assert.Equal("Menu", Text("MenuTitle"));
+			Assert.True(The.Game.Paused);
+			// Closed and opened again while it still slides out: it stays open.
+			session.Do("key Escape", "step 5", "key Escape", "step 40");
 			Assert.Equal("Menu", Text("MenuTitle"));
 			Assert.True(The.Game.Paused);
 			Assert.Empty(Host.Errors);

@@ -77,7 +77,7 @@ public class MenuDialog : MonoBehaviour
 			shader.color = Color.Lerp (initialColor, targetColor, p);
 			rootTransform.anchoredPosition = Vector3.Lerp(initialPos, finalPosition, p);
 
-			if (info.last) 
+			if (info.last && !Visible) // not when shown again before the end
 			{
 				gameObject.SetActive (false);
 			}
