@@ -328,12 +328,12 @@ public class MenuController : MonoBehaviour
 
 	public void PlayClassicLevel() {
 		The.ZenMode = false;
-		PlayCloseBookAnimation();
+		SwapBooks();
 	}
 
 	public void PlaySandboxLevel() {
 		The.ZenMode = true;
-		PlayCloseBookAnimation();
+		SwapBooks();
 	}
 
 	public void ShowNextPage()
