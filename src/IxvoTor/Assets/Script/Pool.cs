@@ -47,7 +47,18 @@ public class Pool : MonoBehaviour
         GameObject go = prefab as GameObject;
         if(go) return Create(go, go.transform.position, go.transform.rotation) as T;
         LinkedList<UnityEngine.Object> pool = GetPool(prefab);
-        if(pool.Count > 0) { T obj = pool.First.Value as T; pool.RemoveFirst(); return obj; }
+        if(pool.Count > 0)
+        {
+            T obj = pool.First.Value as T;
+            pool.RemoveFirst();
+            Component component = obj as Component;
+            if(component)
+            {
+                component.transform.SetParent(null, true);
+                _instance._objectsToWakeUp.AddLast(obj);
+            }
+            return obj;
+        }
         T clone = Instantiate(prefab) as T;
         _instance._prefabsMap[clone] = prefab;
         return clone;
@@ -150,7 +161,7 @@ public class Pool : MonoBehaviour
 
     private static UnityEngine.Object WakeUp (UnityEngine.Object obj)
     {
-        GameObject go = obj as GameObject;
+        GameObject go = obj is Component ? (obj as Component).gameObject : obj as GameObject;
         if(go)
         {
             go.SetActive(true);
