@@ -51,7 +51,7 @@ public class Threading : MonoBehaviour
             info.timeoutCallback = timeoutCallback;
         }
 
-        _instance._threads[id] = info;
+        lock (_instance._threads) _instance._threads[id] = info; // the workers' Done reads it
         info.thread.Start();
         return id;
     }
@@ -59,6 +59,7 @@ public class Threading : MonoBehaviour
     public static void Stop(int threadId)
     {
         Info info;
+        lock (_instance._threads)
         if (_instance._threads.TryGetValue(threadId, out info))
         {
             if (info.thread.IsAlive)
@@ -72,6 +73,7 @@ public class Threading : MonoBehaviour
     protected void Done(int threadId, object result)
     {
         Info info;
+        lock (_instance._threads)
         if (_instance._threads.TryGetValue(threadId, out info))
         {
             info.done = true;
@@ -99,6 +101,7 @@ public class Threading : MonoBehaviour
         System.Collections.Generic.List<Info> timeoutList = new System.Collections.Generic.List<Info>();
         DateTime now = DateTime.Now;
 
+        lock (_threads)
         foreach (var pair in _threads)
         {
             if (pair.Value.done)
