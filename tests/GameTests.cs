@@ -253,6 +253,8 @@ public class GameTests
 		Assert.NotNull(Text("Result2"));
 		Storage.StartSession(); // what was saved, read back
 		Assert.True(Storage.GetLevel(0, 2).available);
+		// The toolbar has slid away, its gauge down off the screen as well.
+		Assert.Equal(-82f, GameObject.Find("Gauge").GetComponent<RectTransform>().anchoredPosition.y);
 
 		session.Do("click VictoryContinue", "step 40");
 		Assert.True(The.Game.FreePlay);

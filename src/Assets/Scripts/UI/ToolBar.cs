@@ -97,7 +97,7 @@ public class ToolBar : MonoBehaviour
 			{
 				leftPanel.SetAnchoredPositionX(-t * leftWidth);
 				rightPanel.SetAnchoredPositionX(t * rightWidth);
-				gauge.GetComponent<RectTransform>().SetAnchoredPosition(new Vector2(1f, -1f) * 82f * (1f - t));
+				gauge.GetComponent<RectTransform>().SetAnchoredPosition(new Vector2(1f, -1f) * 82f * t);
 			}, Tweener.SineEaseIn);
 		}
 	}
