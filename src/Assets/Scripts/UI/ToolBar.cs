@@ -238,7 +238,7 @@ public class ToolBar : MonoBehaviour
 	{
 		if (t > 0.5f)
 		{
-			t -= 0.5f;
+			t = 1f - t; // fading out again
 		}
 		moneyHightlightImage.color = new Color(1f, 1f, 1f, t * 2f);
 		if (info.last)
