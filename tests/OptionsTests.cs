@@ -145,6 +145,12 @@ public class OptionsTests : IDisposable
 		session.Do("click LanguagePrev");
 		AllLocalized(Locale.Locales.English);
 		Assert.Equal(Locale.translation[Locale.Locales.English]["TooltipMenuButton"], Tooltip(session, "Options"));
+		// Spanish, three back: each toggle captioned with its own setting.
+		session.Do("click LanguagePrev", "click LanguagePrev", "click LanguagePrev");
+		Assert.Equal("Español", Text("LanguageValue"));
+		Assert.Equal("Modo para daltónicos", Text("ColorblindModeLabel"));
+		Assert.Equal("Pantalla completa", Text("FullscreenLabel"));
+		session.Do("click LanguageNext", "click LanguageNext", "click LanguageNext");
 
 		// In a level: the game's menu, the toolbar's tooltips, the months, the bill.
 		session = LevelOptions();
