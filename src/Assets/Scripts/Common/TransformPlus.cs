@@ -119,7 +119,7 @@ public static class TransformPlus
             {
                 beforeList.Add(t);
             }
-            ++i;
+            if(t != child) ++i; // the indexes the others take once the child has moved
         }
         
         child.SetParent(transform, true);
