@@ -43,7 +43,7 @@ public class CommonAudio : MonoBehaviour
     {
         if (instance)
         {
-            instance.audio.PlayOneShot(clip, instance._volume);
+            instance.audio.PlayOneShot(clip); // at the source's volume, the setting
         }
     }
 
