@@ -78,7 +78,7 @@ public class AnimatedImage : MonoBehaviour
 				_active = loop;
 			}
 				
-			if(_active)
+			if(_active && count > 0)
 			{
 				int idx = sequental ? _sequence[_index] : _index;
 				_image.sprite = frames[idx];
@@ -92,7 +92,7 @@ public class AnimatedImage : MonoBehaviour
 		_index = 0;
 		_delta = 0;
 		
-		if(frames.Count == 0)
+		if((sequental ? _sequence.Count : frames.Count) == 0)
 			return;
 		
 		int idx = sequental ? _sequence[_index] : _index;
