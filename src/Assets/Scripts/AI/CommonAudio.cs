@@ -14,8 +14,6 @@ public class CommonAudio : MonoBehaviour
     public AudioClip trainScheduled;
     public AudioClip semaphor;
     
-    private float _volume;
-    
     private static CommonAudio instance;
     
     private void Start()
@@ -24,7 +22,7 @@ public class CommonAudio : MonoBehaviour
 
         gameObject.AddComponent<AudioSource>();
         audio.ignoreListenerVolume = true;
-        audio.volume = _volume = Settings.SoundVolume;
+        audio.volume = Settings.SoundVolume;
         Settings.SoundVolumeChanged += OnSoundVolumeChanged;
     }
     
@@ -36,7 +34,7 @@ public class CommonAudio : MonoBehaviour
     
     void OnSoundVolumeChanged()
     {
-        audio.volume = _volume = Settings.SoundVolume;
+        audio.volume = Settings.SoundVolume;
     }
     
     public static void PlaySound(AudioClip clip)
