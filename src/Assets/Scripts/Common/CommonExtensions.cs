@@ -55,8 +55,3 @@ public static class CommonExtensions
         transform.anchoredPosition = position;
     }
 }
-
-// Imported by CityManager and Departator; nothing in it is used.
-namespace UnityUtils
-{
-}
