@@ -16,58 +16,58 @@ public class Sandbox1 : SandboxSheduler
 
     private void CitiesN1N2()
     {
-        SpawnOneOf(16, 2);
-        SpawnOneOf(1, 8, 4, 32);
+        SpawnOneOf(E, B);
+        SpawnOneOf(A, D, C, F);
     }
 
     private void CityN3()
     {
-        if (GroupSpawned(1))
+        if (GroupSpawned(A))
         {
-            SpawnNotSpawnedOneOf(8, 16, 2);
+            SpawnNotSpawnedOneOf(D, E, B);
         }
-        else if (GroupSpawned(8))
+        else if (GroupSpawned(D))
         {
-            SpawnNotSpawnedOneOf(1, 16, 2);
+            SpawnNotSpawnedOneOf(A, E, B);
         }
-        else if (GroupSpawned(4))
+        else if (GroupSpawned(C))
         {
-            SpawnNotSpawnedOneOf(32, 16, 2);
+            SpawnNotSpawnedOneOf(F, E, B);
         }
-        else if (GroupSpawned(32))
+        else if (GroupSpawned(F))
         {
-            SpawnNotSpawnedOneOf(4, 16, 2);
+            SpawnNotSpawnedOneOf(C, E, B);
         }
     }
 
     private void CityN4()
     {
-        if (GroupSpawned(1))
+        if (GroupSpawned(A))
         {
-            SpawnNotSpawnedOneOf(8, 16, 2);
+            SpawnNotSpawnedOneOf(D, E, B);
         }
-        else if (GroupSpawned(8))
+        else if (GroupSpawned(D))
         {
-            SpawnNotSpawnedOneOf(1, 16, 2);
+            SpawnNotSpawnedOneOf(A, E, B);
         }
-        else if (GroupSpawned(4))
+        else if (GroupSpawned(C))
         {
-            SpawnNotSpawnedOneOf(32, 16, 2);
+            SpawnNotSpawnedOneOf(F, E, B);
         }
-        else if (GroupSpawned(32))
+        else if (GroupSpawned(F))
         {
-            SpawnNotSpawnedOneOf(4, 16, 2);
+            SpawnNotSpawnedOneOf(C, E, B);
         }
     }
 
     private void CityN5()
     {
-        SpawnNotSpawnedOneOf(1, 2, 4, 8, 16, 32);
+        SpawnNotSpawnedOneOf(A, B, C, D, E, F);
     }
 
     private void CityN6()
     {
-        SpawnNotSpawnedOneOf(1, 2, 4, 8, 16, 32);
+        SpawnNotSpawnedOneOf(A, B, C, D, E, F);
     }
 }
 
@@ -85,71 +85,71 @@ public class Sandbox2 : SandboxSheduler
 
     private void CitiesN1N2()
     {
-        SpawnOneOf(1, 2, 4, 32, 64, 128);
-        if (GroupSpawned(1))
+        SpawnOneOf(A, B, C, F, G, H);
+        if (GroupSpawned(A))
         {
-            Spawn(2);
+            Spawn(B);
         }
-        else if (GroupSpawned(2))
+        else if (GroupSpawned(B))
         {
-            SpawnOneOf(1, 4);
+            SpawnOneOf(A, C);
         }
-        else if (GroupSpawned(4))
+        else if (GroupSpawned(C))
         {
-            Spawn(2);
+            Spawn(B);
         }
-        else if (GroupSpawned(32))
+        else if (GroupSpawned(F))
         {
-            Spawn(64);
+            Spawn(G);
         }
-        else if (GroupSpawned(64))
+        else if (GroupSpawned(G))
         {
-            SpawnOneOf(32, 128);
+            SpawnOneOf(F, H);
         }
-        else if (GroupSpawned(128))
+        else if (GroupSpawned(H))
         {
-            Spawn(64);
+            Spawn(G);
         }
     }
 
     private void CityN3()
     {
-        Spawn(8);
+        Spawn(D);
     }
 
     private void CityN4()
     {
-        if (AllGroupsSpawned(1, 2, 8))
+        if (AllGroupsSpawned(A, B, D))
         {
-            SpawnOneOf(4, 64, 32);
+            SpawnOneOf(C, G, F);
         }
-        else if (AllGroupsSpawned(2, 4, 8))
+        else if (AllGroupsSpawned(B, C, D))
         {
-            SpawnOneOf(1, 64, 128);
+            SpawnOneOf(A, G, H);
         }
-        else if (AllGroupsSpawned(32, 64, 8))
+        else if (AllGroupsSpawned(F, G, D))
         {
-            SpawnOneOf(1, 2, 128);
+            SpawnOneOf(A, B, H);
         }
-        else if (AllGroupsSpawned(8, 64, 128))
+        else if (AllGroupsSpawned(D, G, H))
         {
-            SpawnOneOf(2, 4, 32);
+            SpawnOneOf(B, C, F);
         }
     }
 
     private void CityN5()
     {
-        SpawnNotSpawnedOneOf(1, 2, 4, 32, 64, 128);
+        SpawnNotSpawnedOneOf(A, B, C, F, G, H);
     }
 
     private void CityN6()
     {
-        SpawnNotSpawnedOneOf(1, 2, 4, 32, 64, 128);
+        SpawnNotSpawnedOneOf(A, B, C, F, G, H);
     }
 
     private void CityN7()
     {
-        SpawnNotSpawnedOneOf(1, 2, 4, 32, 64, 128);
+        SpawnNotSpawnedOneOf(A, B, C, F, G, H);
     }
 }
 
@@ -168,68 +168,68 @@ public class Sandbox3 : SandboxSheduler
 
     private void CitiesN1N2()
     {
-        SpawnOneOf(4, 64);
-        SpawnOneOf(1, 16);
+        SpawnOneOf(C, G);
+        SpawnOneOf(A, E);
     }
 
     private void CityN3()
     {
-        if (AllGroupsSpawned(1, 4))
+        if (AllGroupsSpawned(A, C))
         {
-            SpawnOneOf(8, 128);
+            SpawnOneOf(D, H);
         }
-        else if (AllGroupsSpawned(16, 4))
+        else if (AllGroupsSpawned(E, C))
         {
-            SpawnOneOf(2, 32);
+            SpawnOneOf(B, F);
         }
-        else if (AllGroupsSpawned(16, 64))
+        else if (AllGroupsSpawned(E, G))
         {
-            SpawnOneOf(8, 128);
+            SpawnOneOf(D, H);
         }
-        else if (AllGroupsSpawned(1, 64))
+        else if (AllGroupsSpawned(A, G))
         {
-            SpawnOneOf(2, 32);
+            SpawnOneOf(B, F);
         }
     }
 
     private void CityN4()
     {
-        if (AllGroupsSpawned(1, 4))
+        if (AllGroupsSpawned(A, C))
         {
-            Spawn(32);
+            Spawn(F);
         }
-        else if (AllGroupsSpawned(16, 4))
+        else if (AllGroupsSpawned(E, C))
         {
-            Spawn(128);
+            Spawn(H);
         }
-        else if (AllGroupsSpawned(16, 64))
+        else if (AllGroupsSpawned(E, G))
         {
-            Spawn(2);
+            Spawn(B);
         }
-        else if (AllGroupsSpawned(1, 64))
+        else if (AllGroupsSpawned(A, G))
         {
-            Spawn(8);
+            Spawn(D);
         }
     }
 
     private void CityN5()
     {
-        SpawnNotSpawnedOneOf(1, 2, 4, 8, 16, 32, 64, 128);
+        SpawnNotSpawnedOneOf(A, B, C, D, E, F, G, H);
     }
 
     private void CityN6()
     {
-        SpawnNotSpawnedOneOf(1, 2, 4, 8, 16, 32, 64, 128);
+        SpawnNotSpawnedOneOf(A, B, C, D, E, F, G, H);
     }
 
     private void CityN7()
     {
-        SpawnNotSpawnedOneOf(1, 2, 4, 8, 16, 32, 64, 128);
+        SpawnNotSpawnedOneOf(A, B, C, D, E, F, G, H);
     }
 
     private void CityN8()
     {
-        SpawnNotSpawnedOneOf(1, 2, 4, 8, 16, 32, 64, 128);
+        SpawnNotSpawnedOneOf(A, B, C, D, E, F, G, H);
     }
 }
 
@@ -247,50 +247,50 @@ public class Sandbox3_3 : SandboxSheduler
 
     private void CitiesN1N2()
     {
-        SpawnOneOf(8, 1, 32, 2);
-        if (GroupSpawned(8))
-            Spawn(1);
-        else if (GroupSpawned(1))
-            SpawnOneOf(8, 32);
-        else if (GroupSpawned(32))
-            SpawnOneOf(1, 2);
-        else if (GroupSpawned(2))
-            SpawnOneOf(32, 16);
+        SpawnOneOf(D, A, F, B);
+        if (GroupSpawned(D))
+            Spawn(A);
+        else if (GroupSpawned(A))
+            SpawnOneOf(D, F);
+        else if (GroupSpawned(F))
+            SpawnOneOf(A, B);
+        else if (GroupSpawned(B))
+            SpawnOneOf(F, E);
     }
 
     private void CityN3()
     {
-        if (AllGroupsSpawned(8, 1))
-            Spawn(32);
-        else if (AllGroupsSpawned(1, 32))
-            SpawnOneOf(8, 2);
-        else if (AllGroupsSpawned(32, 2))
-            SpawnOneOf(1, 16);
-        else if (AllGroupsSpawned(2, 16))
-            SpawnOneOf(64, 32);
+        if (AllGroupsSpawned(D, A))
+            Spawn(F);
+        else if (AllGroupsSpawned(A, F))
+            SpawnOneOf(D, B);
+        else if (AllGroupsSpawned(F, B))
+            SpawnOneOf(A, E);
+        else if (AllGroupsSpawned(B, E))
+            SpawnOneOf(G, F);
     }
 
     private void CityN4()
     {
-        if (AllGroupsSpawned(1, 32, 2))
-            Spawn(8);
+        if (AllGroupsSpawned(A, F, B))
+            Spawn(D);
         else
-            Spawn(4);
+            Spawn(C);
     }
 
     private void CityN5()
     {
-        SpawnNotSpawnedOneOf(1, 2, 4, 8, 16, 32, 64);
+        SpawnNotSpawnedOneOf(A, B, C, D, E, F, G);
     }
 
     private void CityN6()
     {
-        SpawnNotSpawnedOneOf(1, 2, 4, 8, 16, 32, 64);
+        SpawnNotSpawnedOneOf(A, B, C, D, E, F, G);
     }
 
     private void CityN7()
     {
-        SpawnNotSpawnedOneOf(1, 2, 4, 8, 16, 32, 64);
+        SpawnNotSpawnedOneOf(A, B, C, D, E, F, G);
     }
 }
 
@@ -309,58 +309,58 @@ public class Sandbox4 : SandboxSheduler
 
     private void CitiesN1N2()
     {
-        SpawnOneOf(1, 4, 32, 128);
-        if (GroupSpawned(1))
-            Spawn(8);
-        else if (GroupSpawned(4))
-            Spawn(16);
-        else if (GroupSpawned(32))
-            Spawn(64);
-        else if (GroupSpawned(128))
-            Spawn(2);
+        SpawnOneOf(A, C, F, H);
+        if (GroupSpawned(A))
+            Spawn(D);
+        else if (GroupSpawned(C))
+            Spawn(E);
+        else if (GroupSpawned(F))
+            Spawn(G);
+        else if (GroupSpawned(H))
+            Spawn(B);
     }
 
     private void CityN3()
     {
-        if (AllGroupsSpawned(1, 8))
-            SpawnNotSpawnedOneOf(4, 2);
-        else if (AllGroupsSpawned(4, 16))
-            SpawnNotSpawnedOneOf(8, 32);
-        else if (AllGroupsSpawned(64, 32))
-            SpawnNotSpawnedOneOf(16, 128);
-        else if (AllGroupsSpawned(128, 2))
-            SpawnNotSpawnedOneOf(1, 64);
+        if (AllGroupsSpawned(A, D))
+            SpawnNotSpawnedOneOf(C, B);
+        else if (AllGroupsSpawned(C, E))
+            SpawnNotSpawnedOneOf(D, F);
+        else if (AllGroupsSpawned(G, F))
+            SpawnNotSpawnedOneOf(E, H);
+        else if (AllGroupsSpawned(H, B))
+            SpawnNotSpawnedOneOf(A, G);
     }
 
     private void CityN4()
     {
-        if (AllGroupsSpawned(1, 8, 4)) SpawnNotSpawnedOneOf(16, 2);
-        else if (AllGroupsSpawned(1, 8, 2)) SpawnNotSpawnedOneOf(4, 128);
-        else if (AllGroupsSpawned(4, 16, 8)) SpawnNotSpawnedOneOf(1, 32);
-        else if (AllGroupsSpawned(4, 16, 32)) SpawnNotSpawnedOneOf(8, 64);
-        else if (AllGroupsSpawned(16, 64, 32)) SpawnNotSpawnedOneOf(4, 128);
-        else if (AllGroupsSpawned(32, 64, 128)) SpawnNotSpawnedOneOf(16, 2);
-        else if (AllGroupsSpawned(64, 128, 2)) SpawnNotSpawnedOneOf(1, 32);
-        else if (AllGroupsSpawned(1, 128, 2)) SpawnNotSpawnedOneOf(8, 64);
+        if (AllGroupsSpawned(A, D, C)) SpawnNotSpawnedOneOf(E, B);
+        else if (AllGroupsSpawned(A, D, B)) SpawnNotSpawnedOneOf(C, H);
+        else if (AllGroupsSpawned(C, E, D)) SpawnNotSpawnedOneOf(A, F);
+        else if (AllGroupsSpawned(C, E, F)) SpawnNotSpawnedOneOf(D, G);
+        else if (AllGroupsSpawned(E, G, F)) SpawnNotSpawnedOneOf(C, H);
+        else if (AllGroupsSpawned(F, G, H)) SpawnNotSpawnedOneOf(E, B);
+        else if (AllGroupsSpawned(G, H, B)) SpawnNotSpawnedOneOf(A, F);
+        else if (AllGroupsSpawned(A, H, B)) SpawnNotSpawnedOneOf(D, G);
     }
 
     private void CityN5()
     {
-        SpawnNotSpawnedOneOf(1, 2, 4, 8, 16, 32, 64, 128);
+        SpawnNotSpawnedOneOf(A, B, C, D, E, F, G, H);
     }
 
     private void CityN6()
     {
-        SpawnNotSpawnedOneOf(1, 2, 4, 8, 16, 32, 64, 128);
+        SpawnNotSpawnedOneOf(A, B, C, D, E, F, G, H);
     }
 
     private void CityN7()
     {
-        SpawnNotSpawnedOneOf(1, 2, 4, 8, 16, 32, 64, 128);
+        SpawnNotSpawnedOneOf(A, B, C, D, E, F, G, H);
     }
 
     private void CityN8()
     {
-        SpawnNotSpawnedOneOf(1, 2, 4, 8, 16, 32, 64, 128);
+        SpawnNotSpawnedOneOf(A, B, C, D, E, F, G, H);
     }
 }
