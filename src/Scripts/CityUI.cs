@@ -147,8 +147,8 @@ public class CityUI : MonoBehaviour
 		var icons = Settings.ColorblindMode ? trainIconSpritesCB : trainIconSprites;
 		countdownTarget.sprite = icons[(int)color]; 
 		
-		var clr = _departator.QueuedDestination.GetComponent<Depot>().color;
-		SetNotifierColor(clr);
+		var queuedColor = _departator.QueuedDestination.GetComponent<Depot>().color;
+		SetNotifierColor(queuedColor);
 	}
 
 	private void TrainSheduled()

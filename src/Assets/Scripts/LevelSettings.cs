@@ -1174,9 +1174,9 @@ public class LevelSettings
         if (recursive)
             Delta(depotB, depotA, delta, false);
 
-        Dictionary<Depot.DepotColor, float> x;
-        if (!The.Game.TrainCostCorrection.TryGetValue(depotA, out x))
-            The.Game.TrainCostCorrection[depotA] = x = new Dictionary<Depot.DepotColor, float>();
-        x[depotB] = delta;
+        Dictionary<Depot.DepotColor, float> deltas;
+        if (!The.Game.TrainCostCorrection.TryGetValue(depotA, out deltas))
+            The.Game.TrainCostCorrection[depotA] = deltas = new Dictionary<Depot.DepotColor, float>();
+        deltas[depotB] = delta;
     }
 }

@@ -186,18 +186,18 @@ public class MenuController : MonoBehaviour
 	{
 		Storage.LevelData level = _levels[seasonIndex][markIndex];
 		List<GameObject> objects = _seasonObjects[seasonIndex];
-		GameObject[][] gos = level.available ? new[] { marksS1, marksS2, marksS3, marksS4 } : new[] { marksS1Disabled, marksS2Disabled, marksS3Disabled, marksS4Disabled };
-		GameObject[] go = gos[seasonIndex];
-		GameObject mark = Pool.Create(go[markIndex]);
+		GameObject[][] seasonsMarks = level.available ? new[] { marksS1, marksS2, marksS3, marksS4 } : new[] { marksS1Disabled, marksS2Disabled, marksS3Disabled, marksS4Disabled };
+		GameObject[] marks = seasonsMarks[seasonIndex];
+		GameObject mark = Pool.Create(marks[markIndex]);
 		MenuLevelItem levelItem = mark.GetComponent<MenuLevelItem>();
 		if (levelItem) {
 			levelItem.menuController = this;
 		}
 		PlaceMark(seasonIndex, markIndex, mark);
 		objects.Add(mark);
-		int c = 0;
+		int stampIndex = 0;
 		foreach (string name in level.bonusesPassed) {
-			GameObject stamp = AddStampToMark(seasonIndex, markIndex, c++, name, null);
+			GameObject stamp = AddStampToMark(seasonIndex, markIndex, stampIndex++, name, null);
 			objects.Add(stamp);
 		}
 		if (level.score != 0 && !level.newScore) {

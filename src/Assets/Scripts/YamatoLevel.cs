@@ -88,9 +88,9 @@ public class YamatoLevel : MonoBehaviour
         }
 
         // спауним
-        var path = The.Game.World.GetAffectedCells(startCell.gameObject, null).First();
-        var p = path.GetPath(path.GetSibling(SiblingLocation.Right));
-        train.PutOnRails(p);
+        var cell = The.Game.World.GetAffectedCells(startCell.gameObject, null).First();
+        var path = cell.GetPath(cell.GetSibling(SiblingLocation.Right));
+        train.PutOnRails(path);
 
         // порядковый номер
         train.index = The.Game.TrainIndex;

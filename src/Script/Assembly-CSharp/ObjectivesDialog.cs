@@ -50,7 +50,7 @@ public class ObjectivesDialog : MonoBehaviour {
 			LevelBonus.UpdateRequired = true;
 			The.Game.Paused = true;
 		} else {
-			UIRoot.instance.toolbar.bonusInfos.ForEach((i) => { i.gameObject.SetActive(false); });
+			UIRoot.instance.toolbar.bonusInfos.ForEach((info) => { info.gameObject.SetActive(false); });
 			The.Game.CameraLimiter.BecomeControllable();
 			UIRoot.instance.toolbar.Show();
 			HotKeys.InputBlocked = false;

@@ -26,10 +26,10 @@ public class CityManager : MonoBehaviour
             list = FilterByPrice(list, 0, moneyLimit);
         }
         
-        var tmpList = new List<CityObject>(FilterByRareness(list, The.Game.World.GetCellAtPoint(position, false)));
-        if(tmpList.Count > 0)
+        var candidates = new List<CityObject>(FilterByRareness(list, The.Game.World.GetCellAtPoint(position, false)));
+        if(candidates.Count > 0)
         {
-            Create(position, tmpList[UnityEngine.Random.Range(0, tmpList.Count)].gameObject);
+            Create(position, candidates[UnityEngine.Random.Range(0, candidates.Count)].gameObject);
         }
 
     }
@@ -159,8 +159,8 @@ public class CityManager : MonoBehaviour
     {
         foreach(var obj in list)
         {
-            var dest = obj.GetComponent<Deletable>();
-            if(dest != null && minPrice < dest.penalty && dest.penalty <= maxPrice)
+            var deletable = obj.GetComponent<Deletable>();
+            if(deletable != null && minPrice < deletable.penalty && deletable.penalty <= maxPrice)
             {
                 yield return obj;
             }

@@ -166,9 +166,9 @@ public class Departator : MonoBehaviour
     private void DepartAndShedule()
     {
         Depart();
-        var train = queuedDeparture;
+        var departure = queuedDeparture;
         queuedDeparture = null;
-        ScheduleTrain(train);
+        ScheduleTrain(departure);
     }
 
     public Train Depart(DepartureDescriptor departure)
@@ -297,10 +297,10 @@ public class Departator : MonoBehaviour
             specialTrainId = specialTrainId
         });
         TrainsDeparted++; // once a train: a queued one comes through the private ScheduleTrain again
-        var schedDeparture = destination.GetComponent<Departator>();
-        if(schedDeparture)
+        var target = destination.GetComponent<Departator>();
+        if(target)
         {
-            schedDeparture.TrainsTargeted++;
+            target.TrainsTargeted++;
         }
     }
 }

@@ -389,10 +389,10 @@ public class Train : Vagon
             }
             else
             {
-                Departator alt = dep.GetComponent<Departator>();
-                if (alt)
+                Departator departator = dep.GetComponent<Departator>();
+                if (departator)
                 {
-                    alt.Depart(descriptor);
+                    departator.Depart(descriptor);
                 }
 
                 if (The.Game.TrainArrivedWrongCity != null)
@@ -448,14 +448,14 @@ public class Train : Vagon
 
         // the rear end, or the end of the piece where the rear still hangs off the map as a train comes in
         _position = node.Value.Trajectory.Length - (node.Next != null ? position : Mathf.Max(position, 0));
-        var descriptor = new LinkedList<Path>();
+        var reversedPath = new LinkedList<Path>();
 
         for (; node != null; node = node.Previous)
         {
-            descriptor.AddLast(node.Value.GetReversed());
+            reversedPath.AddLast(node.Value.GetReversed());
         }
 
-        _path = descriptor;
+        _path = reversedPath;
 
         _reverseAfterStop = false;
         AutoReverse = false;

@@ -106,25 +106,25 @@ public class SandboxLevel : MonoBehaviour
 
 	void RemoveUnusedObjects()
 	{
-		HashSet<GameObject> t = new HashSet<GameObject>();
+		HashSet<GameObject> unused = new HashSet<GameObject>();
 		foreach (WaypointLink link in links)
 		{
 			if (link.Unblock && !link.objectRequred)
 			{
 				foreach (GameObject go in link.relatedObjects)
 				{
-					t.Add(go);
+					unused.Add(go);
 				}
 			}
 			else if (!link.Unblock && link.objectRequred)
 			{
 				foreach (GameObject go in link.relatedObjects)
 				{
-					t.Add(go);
+					unused.Add(go);
 				}
 			}
 		}
-		foreach (GameObject go in t)
+		foreach (GameObject go in unused)
 		{
 			The.Game.Eraser.EraseObject(go);
 		}

@@ -131,10 +131,10 @@ public class RandomArea : MonoBehaviour
 
                 var affectedCells = The.Game.World.GetAffectedCells(go);
 
-                bool cellsOk = affectedCells.Any(
+                bool cellsTaken = affectedCells.Any(
                     cell => !CanBuild(cell));
                     
-                if (! cellsOk)
+                if (! cellsTaken)
                 {
                     i += objWidth * objHeight;
 

@@ -125,26 +125,26 @@ public class ToolBar : MonoBehaviour
 	{
 		if (The.Game.SpeedMultiplier != 0f)
 		{
-			int num = 0;
+			int speedIndex = 0;
 			speedX1.isOn = false;
 			speedX2.isOn = false;
 			speedX4.isOn = false;
 			if (The.Game.SpeedMultiplier == 1f)
 			{
-				num = 0;
+				speedIndex = 0;
 				speedX1.isOn = true;
 			}
 			else if (The.Game.SpeedMultiplier == 2f)
 			{
-				num = 1;
+				speedIndex = 1;
 				speedX2.isOn = true;
 			}
 			else if (The.Game.SpeedMultiplier == 4f)
 			{
-				num = 2;
+				speedIndex = 2;
 				speedX4.isOn = true;
 			}
-			speedSlider.value = num;
+			speedSlider.value = speedIndex;
 		}
 		if (The.Game.Paused)
 		{
@@ -281,9 +281,9 @@ public class ToolBar : MonoBehaviour
 
 	private void FixedUpdate()
 	{
-		float num = Mathf.FloorToInt(The.Game.Year);
-		float num2 = 12f * (The.Game.Year - num);
-		string dateText = months[(int)num2] + " " + (int)num;
+		int year = Mathf.FloorToInt(The.Game.Year);
+		float month = 12f * (The.Game.Year - year);
+		string dateText = months[(int)month] + " " + year;
 		timeLabel.ForEach(delegate(Text l)
 		{
 			l.text = dateText;
@@ -315,12 +315,12 @@ public class ToolBar : MonoBehaviour
 		{
 			l.text = Money.Prepare(newTrainPrice);
 		});
-		bool flag = false;
+		bool departatorFree = false;
 		foreach (Departator departator in The.Game.Departators)
 		{
 			if (!departator.TrainWaiting)
 			{
-				flag = true;
+				departatorFree = true;
 				break;
 			}
 		}
@@ -330,10 +330,10 @@ public class ToolBar : MonoBehaviour
 		}
 		else
 		{
-			addTratinButton.interactable = _disableAddTrainButtonTime < The.Game.LevelTime && newTrainPrice < The.Game.Money.Value && flag && (The.Game.FreePlay || The.Game.LevelTime < The.Game.Config.levelLength);
+			addTratinButton.interactable = _disableAddTrainButtonTime < The.Game.LevelTime && newTrainPrice < The.Game.Money.Value && departatorFree && (The.Game.FreePlay || The.Game.LevelTime < The.Game.Config.levelLength);
 			Vector3 eulerAngles = gaugeArrow.eulerAngles;
-			float num3 = Mathf.Lerp(90f, 0f, The.Game.TrainSpawnProgress);
-			eulerAngles.z = Mathf.Lerp(eulerAngles.z, num3, 0.1f);
+			float targetAngle = Mathf.Lerp(90f, 0f, The.Game.TrainSpawnProgress);
+			eulerAngles.z = Mathf.Lerp(eulerAngles.z, targetAngle, 0.1f);
 			gaugeArrow.eulerAngles = eulerAngles;
 		}
 		if (!LevelBonus.UpdateRequired)
