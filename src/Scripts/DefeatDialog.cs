@@ -27,12 +27,10 @@ public class DefeatDialog : MonoBehaviour {
 		var initialPosition = rootTransform.position + Vector3.down * Screen.height * 2;
 		rootTransform.position = initialPosition;
 
-		var inititalPos = initialPosition;
-
 		Tweener.Start (0.5f, (p, _) => 
 		{
 			shader.color = Color.Lerp (initialColor, targetColor, p);
-			rootTransform.position = Vector3.Lerp(inititalPos, finalPos, p);
+			rootTransform.position = Vector3.Lerp(initialPosition, finalPos, p);
 		});
 		
 		UIRoot.instance.toolbar.Hide (false);

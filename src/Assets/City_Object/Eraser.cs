@@ -105,7 +105,7 @@ public class Eraser : MonoBehaviour
     {
         int money = 0;
 
-        var set = new System.Collections.Generic.HashSet<Deletable>(cell.deletables); // copy heap collection
+        var set = new HashSet<Deletable>(cell.deletables); // copy heap collection
 
         foreach (Deletable d in set)
             money += EraseDeletable(d, false, false, null, byUser);

@@ -65,7 +65,7 @@ public class ObjectivesDialog : MonoBehaviour {
 		Image shader = transform.FindChild("Shader").GetComponent<Image>();
 		Color color = shader.color;
 		Vector3 position = rootTransform.position;
-		Vector3 targetPosition = rootTransform.position + Vector3.down * (float) Screen.height * 2.0f;
+		Vector3 targetPosition = rootTransform.position + Vector3.down * Screen.height * 2.0f;
 		The.Game.CameraLimiter.BecomeControllable();
 		Tweener.Start(0.5f, (p, info) => {
 			shader.color = Color.Lerp(color, targetColor, p);

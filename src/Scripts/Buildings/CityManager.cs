@@ -94,7 +94,7 @@ public class CityManager : MonoBehaviour
         int cellPenalty = 0;
         foreach(var deletable in cell.deletables)
         {
-            cellPenalty += (int)deletable.penalty;
+            cellPenalty += deletable.penalty;
         }
         var list = FilterByRareness(FilterByPrice(availableBuildings, additionalPenalty, cell.cityInvestitions - cellPenalty), cell).ToList();
         if(list.Count > 0)

@@ -19,8 +19,8 @@ public class DelayedObject : MonoBehaviour
             if(c != this)
             {
                 if(!(showWithGroup && The.ZenMode 
-                    && ((c as Departator) != null
-                    || (c as Bridge) != null)))
+                    && (c is Departator
+                    || c is Bridge)))
                 {
                     c.enabled = enable;
                 }

@@ -91,7 +91,7 @@ public class Departator : MonoBehaviour
         var go = Instantiate(UIRoot.instance.cityUiPrefab.gameObject) as GameObject;
         var cityUI = go.GetComponent<CityUI>();
         cityUI.transform.SetParent(UIRoot.instance.iconsLayer, false);
-        this.ui = cityUI.GetComponent<CityUI>();
+        this.ui = cityUI;
         this.ui.Departator = this;
     }
 

@@ -403,7 +403,7 @@ public class Train : Vagon
         }
         else
         {
-            Vagon tail = Next as Vagon;
+            Vagon tail = Next;
 
             _next = tail.Next;
             if (_next != null)

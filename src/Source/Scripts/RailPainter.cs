@@ -547,7 +547,7 @@ public class RailPainter
         int mask2 = destedMask | direction;
         bool valid2 = Rail.IsMaskValid(mask2) && !((mask2 | destedMask) == destedMask); // Second one is needed to be changed
 
-        return valid1 || valid2; ;
+        return valid1 || valid2;
     }
 
     private void UpdateVisualData()

@@ -126,12 +126,12 @@ public class Deletable : MonoBehaviour
 		float cellSize = cfg.cellSize;
 		float surfaceHeight = cfg.railsSurfaceHeight;
 		
-		IntPoint p1 = new IntPoint((int) Mathf.FloorToInt((collider.bounds.min.x + cellSize * 0.5f) / cellSize),
-			(int) Mathf.FloorToInt((collider.bounds.min.z + cellSize * 0.5f) / cellSize));
+		IntPoint p1 = new IntPoint(Mathf.FloorToInt((collider.bounds.min.x + cellSize * 0.5f) / cellSize),
+			Mathf.FloorToInt((collider.bounds.min.z + cellSize * 0.5f) / cellSize));
 		
 		IntPoint p2 = new IntPoint(
-			(int) Mathf.FloorToInt((collider.bounds.max.x + cellSize * 0.5f) / cellSize),
-			(int) Mathf.FloorToInt((collider.bounds.max.z + cellSize * 0.5f) / cellSize));
+			Mathf.FloorToInt((collider.bounds.max.x + cellSize * 0.5f) / cellSize),
+			Mathf.FloorToInt((collider.bounds.max.z + cellSize * 0.5f) / cellSize));
 		
 		for (int y = p1.y; y <= p2.y; y++)
 		{

@@ -48,9 +48,7 @@ public class VictoryDialog : MonoBehaviour
             }
         }
         else {
-            LevelBonus bonus;
-            foreach (LevelBonus lb in The.Game.LevelBonuses) {
-                bonus = lb;
+            foreach (LevelBonus bonus in The.Game.LevelBonuses) {
                 if (bonus.Passed) {
                     if (!level.bonusesPassed.Contains(bonus.Name)) {
                         level.newBonusesPassed.Add(bonus.Name);
@@ -88,16 +86,15 @@ public class VictoryDialog : MonoBehaviour
         continueButton.gameObject.SetActive(!The.Game.FreePlay);
 
         // Animate elements
-        var shader = base.transform.FindChild("Shader").GetComponent<Image>();
+        var shader = transform.FindChild("Shader").GetComponent<Image>();
         Color color0 = shader.color;
         Color color1 = new Color(0, 0, 0, 0);
         Vector3 pos0 = rootTransform.position;
         Vector3 pos1 = rootTransform.position + Vector3.down * Screen.height * 2;
         rootTransform.position = pos1;
-        Vector3 pos2 = pos1;
         Tweener.Start(0.5f, (p, info) => {
             shader.color = Color.Lerp(color1, color0, p);
-            rootTransform.position = Vector3.Lerp(pos2, pos0, p);
+            rootTransform.position = Vector3.Lerp(pos1, pos0, p);
         });
 
         UIRoot.instance.toolbar.Hide();
@@ -126,7 +123,7 @@ public class VictoryDialog : MonoBehaviour
         UIRoot.instance.toolbar.Show();
 
         Color color0 = new Color(0, 0, 0, 0);
-        var shader = base.transform.FindChild("Shader").GetComponent<Image>();
+        var shader = transform.FindChild("Shader").GetComponent<Image>();
         Color color1 = shader.color;
 
         Vector3 pos0 = this.rootTransform.position;
@@ -137,7 +134,7 @@ public class VictoryDialog : MonoBehaviour
             rootTransform.position = Vector3.Lerp(pos0, pos1, p);
             if (info.last) {
                 The.Game.Paused = The.Game.Config.startOnPause;
-                Destroy(base.gameObject);
+                Destroy(gameObject);
             }
         }, Tweener.QuadEaseIn);
         

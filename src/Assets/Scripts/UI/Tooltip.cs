@@ -41,7 +41,7 @@ public class Tooltip : MonoBehaviour
 		string result = (string)typeof(Locale).GetProperty("Tooltip" + _originalText).GetGetMethod().Invoke(null, null);
 
 		Hotkey hk = GetComponent<Hotkey>();
-		if(!!hk)
+		if(hk)
 		{
 			foreach (Settings.KeyBinding kb in hk.keyBind)
 			{

@@ -30,7 +30,7 @@ public class TutorialDialog : MonoBehaviour
 				}
 			});
 		HotKeys.InputBlocked = true;
-		if (!!video)
+		if (video)
 		{
 			((MovieTexture)video.mainTexture).loop = true;
 			((MovieTexture)video.mainTexture).Play();
@@ -56,7 +56,7 @@ public class TutorialDialog : MonoBehaviour
 
 	private void OnGUI()
 	{
-		if (!!playerFrame)
+		if (playerFrame)
 		{
 			Vector3[] corners = new Vector3[4];
 			playerFrame.GetWorldCorners(corners);
