@@ -583,7 +583,7 @@ public class BaikonurLevel : MonoBehaviour {
 					vagon.Train = train;
 				}
 				Cell startCell =  The.Game.World.GetAffectedCells(startPoint.gameObject).First();
-				train.PutOnRails(startCell.GetPath(startCell.GetSibling(1)));
+				train.PutOnRails(startCell.GetPath(startCell.GetSibling(Dir.N)));
 				train.index = The.Game.TrainIndex;
 				++The.Game.TrainIndex;
 			}

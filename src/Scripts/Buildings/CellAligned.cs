@@ -49,14 +49,14 @@ public class CellAligned : MonoBehaviour
 		{
 			switch(direction)
 			{
-				case CellAligned.FacadeDirection.East:
-					return 4;
-				case CellAligned.FacadeDirection.West:
-					return 64;
+				case FacadeDirection.East:
+					return Dir.E;
+				case FacadeDirection.West:
+					return Dir.W;
 				case FacadeDirection.South:
-					return 16;
+					return Dir.S;
 				case FacadeDirection.North:
-					return 1;
+					return Dir.N;
 			}
 			return 0;
 		}
