@@ -24,7 +24,5 @@ public class RandomAreaExcluder : MonoBehaviour
         
         Gizmos.color = new Color(0.2f, 0.2f, 0.2f, 0.5f);
         Gizmos.DrawCube(transform.position, Vector3.one * cellsize * 0.5f);
-        Gizmos.color = new Color(0.2f, 0.2f, 0.2f, 0.5f);
-        Gizmos.DrawCube(transform.position, Vector3.one * cellsize * 0.5f);
     }
 }
