@@ -54,7 +54,7 @@ public class YamatoLevel : MonoBehaviour
         var train = trainGo.GetComponent<Train>();
 
         var description = TrainFactory.GetDescriptor(trainTypeIndex);
-        var vagonsCount = UnityEngine.Random.Range(description.minVagons, description.maxVagons + 1);
+        var vagonsCount = Random.Range(description.minVagons, description.maxVagons + 1);
         var vagons = new List<VagonType>(vagonsCount);
         while (vagons.Count < vagonsCount)
             vagons.Add(vagonType);
