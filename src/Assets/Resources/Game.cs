@@ -576,8 +576,8 @@ public class BaikonurLevel : MonoBehaviour {
 				train.Train = train;
 				Vagon previousVagon = train;
 				foreach (var vagonType in info.vagonsType) {
-					var vagonO = VagonFactory.Create(vagonType);
-					var vagon = vagonO.GetComponent<Vagon>();
+					var vagonObj = VagonFactory.Create(vagonType);
+					var vagon = vagonObj.GetComponent<Vagon>();
 					vagon.LinkToVagon(previousVagon);
 					previousVagon = vagon;
 					vagon.Train = train;

@@ -54,7 +54,7 @@ public class TrainFactory
 
     public static Descriptor GetDescriptorForYear(float year)
     {
-        var platt = new Dictionary<Descriptor, float>();
+        var probabilities = new Dictionary<Descriptor, float>();
         float sum = 0.0f;
 
         foreach (var descriptor in _descriptors)
@@ -62,7 +62,7 @@ public class TrainFactory
             float probability = 1f - (year - descriptor.startYear) / (descriptor.endYear - descriptor.startYear);
             if (probability >= 0f && probability <= 1f)
             {
-                platt.Add(descriptor, probability);
+                probabilities.Add(descriptor, probability);
                 sum += probability;
             }
         }
@@ -70,7 +70,7 @@ public class TrainFactory
         float random = Random.value * sum;
         float current = 0f;
 
-        foreach (var probability in platt)
+        foreach (var probability in probabilities)
         {
             current += probability.Value;
 
