@@ -466,8 +466,7 @@ public class Utils {
 		
 		float distanceToPoint;
 		if (plane.Raycast(ray, out distanceToPoint)) {
-			var point = ray.GetPoint(distanceToPoint);
-			return point;
+			return ray.GetPoint(distanceToPoint);
 		}
 		
 		return Vector3.zero;
