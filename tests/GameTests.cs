@@ -28,7 +28,7 @@ public class GameTests
 	// level_1_2 with column 13 laid from Red (13,1) to Yellow (13,14), at x4; then a train waiting at one of them.
 	static Departator WaitingOnTheLine(Session session, bool toTheOther)
 	{
-		session.Paint(Enumerable.Range(1, 14).SelectMany(y => new[] { 13, y }).ToArray());
+		session.Paint(Column13);
 		session.Do("step 100", "key Q", "key Alpha4");
 		Departator red = At(Depot.DepotColor.Red), yellow = At(Depot.DepotColor.Yellow);
 		Func<Departator, Departator, bool> bound = (d, other) => d.TrainWaiting && (d.SheduledDestination.gameObject == other.gameObject) == toTheOther;

@@ -320,7 +320,7 @@ public class ObjectivesTests
 
 		// Money earned: the rewards of delivered trains.
 		session = Run.Level("level_2_1");
-		session.Paint(Enumerable.Range(1, 14).SelectMany(y => new[] { 13, y }).ToArray());
+		session.Paint(Column13);
 		session.Do("key Alpha4");
 		Departator north = DepotAt(13, 1), south = DepotAt(13, 14);
 		Departator sent = WaitingTrain(d => d == north && d.SheduledDestination == south.GetComponent<Depot>()

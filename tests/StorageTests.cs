@@ -151,7 +151,7 @@ public class StorageTests
 		// A train delivered on a track from the red depot to the yellow one.
 		Session session = Run.Level("level_1_2");
 		int delivered = Stat("TrainsDelivered"), tiles = Stat("RailTilesBuilt");
-		session.Paint(Enumerable.Range(1, 14).SelectMany(y => new[] { 13, y }).ToArray());
+		session.Paint(Column13);
 		session.Do("key Alpha4");
 		Depot red = Run.Cell(13, 1).Depot, yellow = Run.Cell(13, 14).Depot;
 		Departator sent = null;

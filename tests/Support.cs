@@ -64,6 +64,9 @@ public static class Run
 		return condition();
 	}
 
+	// Column 13 of the level_1_2 and level_2_1 maps, from the depot at 13,1 to the one at 13,14, as x,y pairs for Paint.
+	public static readonly int[] Column13 = Enumerable.Range(1, 14).SelectMany(y => new[] { 13, y }).ToArray();
+
 	// Drags a track in build mode through the cells given as x,y pairs (the first one is pressed on).
 	public static void Paint(this Session session, params int[] cells)
 	{
